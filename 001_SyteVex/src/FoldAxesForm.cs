@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using System.Windows.Forms;
 using System.IO;
 using ESRI.ArcGIS.Carto;
@@ -19,6 +20,8 @@ namespace SyteVex
     {
         private IMap map;
         private IGeometry? aoiGeometry = null;
+        // SpAveragForm sets these to "averages" and "Averages_".
+        protected string mode = "axes", prefix = "Axes_";
         /// <summary>
         /// Static, so interval and radius are shared by every open instance of this form. TryParse
         /// writes 0 here when parsing fails.
@@ -183,7 +186,7 @@ namespace SyteVex
                 IFeatureWorkspace currentWorkspace = CSBasicClass.FeatureWorkspace(
                     workspaceFactory, TextBox1.Text);
                 IWorkspace2 workspace2 = currentWorkspace as IWorkspace2;
-                string nameOutputSurface = "Axes_" + ComboBox1.Text;
+                string nameOutputSurface = prefix + ComboBox1.Text;
                 // Suffixes stack until the name is free in that folder, e.g. Axes_pts, Axes_pts_1,
                 // Axes_pts_1_1.
                 while (workspace2.get_NameExists(esriDatasetType.esriDTFeatureClass, nameOutputSurface))
@@ -299,7 +302,7 @@ namespace SyteVex
             //
             //     Create map of fold axes (for dip and dip direction )  
             bool result = OAToolsClass.SpatialAveragingTool2(ArcMap.Document, ComboBox1.Text, ComboBox2.Text, ComboBox3.Text,
-                n, pv, TextBox1.Text, TextBox2.Text, "axes", aoiGeometry);
+                n, pv, TextBox1.Text, TextBox2.Text, mode, aoiGeometry);
             // The map is refreshed whether or not any features were processed.
             CSBasicClass.Refresh(ArcMap.Document);
 

@@ -234,12 +234,13 @@ namespace MelsaTor
 		#endregion
 
 		#region mapPoints
-		public static void CSLength(double dX, double dY)
+		public static double CSLength(double dX, double dY)
 		{
 			// The lengths accumulate over successive lines. startLength keeps the offset where the
 			// current line begins, so its profile x values continue from the previous line.
 			startLength = csLength;
 			csLength = csLength + System.Math.Sqrt(dX * dX + dY * dY);
+			return csLength;
 		}
 
 		public static void CreateMapPoints(double fX, double fY, double tX, double tY, double cellsize, bool cont)

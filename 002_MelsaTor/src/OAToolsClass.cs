@@ -322,7 +322,7 @@ namespace MelsaTor
                 return false;
 
             // create list of structures for further calculations
-            List<double[]> structsList = CSBasicClass.ListOfXYOrientations(fCur, DDfieldIdx, DfieldIdx);
+            List<object[]> structsList = CSBasicClass.ListOfXYOrientations(fCur, DDfieldIdx, DfieldIdx);
             if (structsList != null)
             {
                 List<object[]> resultList = new List<object[]>();
@@ -792,7 +792,7 @@ namespace MelsaTor
                 rasterEdit.Write(upperLeft, (IPixelBlock)pPixelBlock);
 
                 // Closes and persists the changes to disk
-                Marshal.ReleaseComObject(rasterEdit);
+                if (Marshal.IsComObject(rasterEdit)) Marshal.ReleaseComObject(rasterEdit);
             }
             catch (Exception exc)
             {

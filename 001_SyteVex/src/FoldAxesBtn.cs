@@ -1,0 +1,31 @@
+using ESRI.ArcGIS.Framework;
+using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
+using System.Windows.Forms;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Editor;
+
+namespace SyteVex
+{
+    /// <summary>
+    /// A button that opens the fold axes form.
+    /// </summary>
+    public class FoldAxesBtn : ESRI.ArcGIS.Desktop.AddIns.Button
+    {
+		public FoldAxesBtn()
+        {
+        }
+
+        protected override void OnClick()
+        {
+            FoldAxesForm form = new FoldAxesForm();
+            // Show is modeless, so the user can keep working in the map while the form is open;
+            // each click creates and shows another form instance.
+            form.Show();
+        }
+        protected override void OnUpdate()
+        {
+        }
+    }
+}
