@@ -10,6 +10,9 @@ using ESRI.ArcGIS.DataSourcesRaster;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 
+// The tools keep static state and message boxes are found among all open forms, so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>Inputs the tests make on disk, and the map document built from them as the host builds it.</summary>

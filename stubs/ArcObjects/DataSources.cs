@@ -9,6 +9,7 @@ using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Geometry;
 using NetTopologySuite.IO.Esri;
 using NetTopologySuite.IO.Esri.Dbf.Fields;
+using NetTopologySuite.IO.Esri.Shapefiles.Readers;
 using NetTopologySuite.IO.Esri.Shapefiles.Writers;
 using ShpType = NetTopologySuite.IO.Esri.ShapeType;
 
@@ -72,7 +73,8 @@ namespace ESRI.ArcGIS.DataSourcesFile
         internal ShapefileTable(ShapefileWorkspace ws, string name)
         {
             workspace = ws; Home = ws; Name = name;
-            using (var reader = Shapefile.OpenRead(ShpPath))
+            // A polygon of no area is written with no rings; it is read back empty.
+            using (var reader = Shapefile.OpenRead(ShpPath, new ShapefileReaderOptions { GeometryBuilderMode = GeometryBuilderMode.IgnoreInvalidShapes }))
             {
                 SpatialRef = string.IsNullOrWhiteSpace(reader.Projection) ? null : new SpatialReference(reader.Projection);
                 esriGeometryType type = ToEsri(reader.ShapeType);
@@ -85,7 +87,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
                 {
                     if (deleted) continue;
                     var row = new Feature(this, oid++) { Stored = true };
-                    row.Shape = GeometryBase.FromNts(reader.Geometry, type);
+                    row.Shape = GeometryBase.FromNts(reader.Geometry ?? GeometryBase.Factory.CreateGeometryCollection(), type);
                     row.Shape.SpatialReference = SpatialRef;
                     foreach (DbfField f in reader.Fields) row.Values[f.Name] = f.Value;
                     Rows.Add(row);
@@ -122,7 +124,10 @@ namespace ESRI.ArcGIS.DataSourcesFile
             {
                 foreach (Feature row in Rows)
                 {
-                    writer.Geometry = row.Shape == null ? null : ((GeometryBase)row.Shape).ToNts();
+                    var g = row.Shape == null ? null : ((GeometryBase)row.Shape).ToNts();
+                    // Shapefile polygons have clockwise shells, as normalising makes them.
+                    if (g is NetTopologySuite.Geometries.Polygon || g is NetTopologySuite.Geometries.MultiPolygon) g.Normalize();
+                    writer.Geometry = g;
                     for (int i = 0; i < attrs.Count; i++)
                     {
                         row.Values.TryGetValue(attrs[i].Name, out object v);

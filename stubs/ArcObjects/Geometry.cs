@@ -291,7 +291,8 @@ namespace ESRI.ArcGIS.Geometry
         /// <summary>Rings are closed; a ring inside another is its hole.</summary>
         internal override NTS.Geometry ToNts()
         {
-            var rings = Rings.Where(r => r.Count > 0).Select(r =>
+            // A ring of no area (all its points on one spot or line) is left out.
+            var rings = Rings.Where(r => r.Count > 2 && Math.Abs(r.Select((p, i) => p.X * r[(i + 1) % r.Count].Y - r[(i + 1) % r.Count].X * p.Y).Sum()) > 0).Select(r =>
             {
                 var cs = r.Select(Coord).ToList();
                 if (!cs[0].Equals2D(cs[cs.Count - 1])) cs.Add(cs[0].Copy());
