@@ -20,10 +20,12 @@ namespace Tests
     {
         internal const string Wkt = "PROJCS[\"S-JTSK_Krovak_East_North\",GEOGCS[\"S-JTSK\",DATUM[\"S_JTSK\",SPHEROID[\"Bessel 1841\",6377397.155,299.1528128]],PRIMEM[\"Greenwich\",0],UNIT[\"Degree\",0.0174532925199433]],PROJECTION[\"Krovak\"],UNIT[\"Meter\",1],AUTHORITY[\"EPSG\",\"5514\"]]";
 
+        /// <summary>The desktop folder of the tests (Mono takes it from XDG_DESKTOP_DIR).</summary>
+        internal static readonly string Desktop = NewFolder();
+
         static Data()
         {
-            string desktop = NewFolder();
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Desktop);
         }
 
         internal static string NewFolder()
