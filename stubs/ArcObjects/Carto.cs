@@ -43,8 +43,8 @@ namespace ESRI.ArcGIS.Display
 
 namespace ESRI.ArcGIS.Carto
 {
-    public enum esriSymbolRotationType { esriRotateSymbolGeographic = 1, esriRotateSymbolArithmetic = 2 }
-    public enum esriRasterStretchTypesEnum { esriRasterStretch_NONE = 0, esriRasterStretch_MinimumMaximum = 5 }
+    public enum esriSymbolRotationType { esriRotateSymbolGeographic = 1 }
+    public enum esriRasterStretchTypesEnum { esriRasterStretch_MinimumMaximum = 5 }
 
     public interface ILayer { string Name { get; set; } bool Valid { get; } }
     public interface IFeatureLayer : ILayer
@@ -127,11 +127,7 @@ namespace ESRI.ArcGIS.Carto
         {
             var found = Table.Matching(filter).Select(f => f.OID).ToList();
             if (justOne) found = found.Take(1).ToList();
-            IEnumerable<int> result =
-                method == esriSelectionResultEnum.esriSelectionResultAdd ? Selected.Union(found) :
-                method == esriSelectionResultEnum.esriSelectionResultSubtract ? Selected.Except(found) :
-                method == esriSelectionResultEnum.esriSelectionResultAnd ? Selected.Intersect(found) : found;
-            selection = new SelectionSet(Table, result);
+            selection = new SelectionSet(Table, method == esriSelectionResultEnum.esriSelectionResultAnd ? Selected.Intersect(found) : found);
         }
         public void Add(IFeature feature) => selection = new SelectionSet(Table, Selected.Concat(new[] { feature.OID }));
         public void Clear() => selection = new SelectionSet(Table, new int[0]);

@@ -114,7 +114,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
             var attrs = FieldSet.List.Where(f => f.Type != esriFieldType.esriFieldTypeOID && f.Type != esriFieldType.esriFieldTypeGeometry).ToList();
             DbfField[] dbf = attrs.Select(f =>
                 f.Type == esriFieldType.esriFieldTypeString ? new DbfCharacterField(f.Name, 254) :
-                f.Type == esriFieldType.esriFieldTypeDouble || f.Type == esriFieldType.esriFieldTypeSingle ? new DbfNumericDoubleField(f.Name) :
+                f.Type == esriFieldType.esriFieldTypeDouble ? new DbfNumericDoubleField(f.Name) :
                 (DbfField)new DbfNumericInt32Field(f.Name)).ToArray();
             ShpType type = ShapeType == esriGeometryType.esriGeometryPoint ? ShpType.Point :
                 ShapeType == esriGeometryType.esriGeometryMultipoint ? ShpType.MultiPoint :

@@ -8,13 +8,13 @@ using ESRI.ArcGIS.Geometry;
 
 namespace ESRI.ArcGIS.Geodatabase
 {
-    public enum esriFieldType { esriFieldTypeSmallInteger = 0, esriFieldTypeInteger = 1, esriFieldTypeSingle = 2, esriFieldTypeDouble = 3, esriFieldTypeString = 4, esriFieldTypeDate = 5, esriFieldTypeOID = 6, esriFieldTypeGeometry = 7 }
-    public enum esriDatasetType { esriDTFeatureClass = 5, esriDTTable = 10, esriDTRasterDataset = 12 }
+    public enum esriFieldType { esriFieldTypeSmallInteger = 0, esriFieldTypeInteger = 1, esriFieldTypeDouble = 3, esriFieldTypeString = 4, esriFieldTypeOID = 6, esriFieldTypeGeometry = 7 }
+    public enum esriDatasetType { esriDTFeatureClass = 5 }
     public enum esriFeatureType { esriFTSimple = 1 }
-    public enum esriSpatialRelEnum { esriSpatialRelUndefined = 0, esriSpatialRelIntersects = 1 }
-    public enum esriSelectionResultEnum { esriSelectionResultNew = 0, esriSelectionResultAdd = 1, esriSelectionResultSubtract = 2, esriSelectionResultAnd = 3 }
+    public enum esriSpatialRelEnum { esriSpatialRelIntersects = 1 }
+    public enum esriSelectionResultEnum { esriSelectionResultNew = 0, esriSelectionResultAnd = 3 }
     public enum esriSchemaLock { esriSharedSchemaLock = 1, esriExclusiveSchemaLock = 2 }
-    public enum rstResamplingTypes { RSP_NearestNeighbor = 0, RSP_BilinearInterpolation = 1 }
+    public enum rstResamplingTypes { RSP_BilinearInterpolation = 1 }
 
     public interface IGeometryDef { esriGeometryType GeometryType { get; } ISpatialReference SpatialReference { get; } }
     public interface IGeometryDefEdit : IGeometryDef { new esriGeometryType GeometryType { get; set; } new ISpatialReference SpatialReference { get; set; } }

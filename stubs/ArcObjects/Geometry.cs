@@ -11,7 +11,7 @@ namespace ESRI.ArcGIS.Geometry
     public enum esriGeometryType { esriGeometryNull = 0, esriGeometryPoint = 1, esriGeometryMultipoint = 2, esriGeometryPolyline = 3, esriGeometryPolygon = 4, esriGeometryEnvelope = 5, esriGeometryLine = 13, esriGeometryCircularArc = 14, esriGeometryBag = 17 }
     public enum esriArcOrientation { esriArcClockwise = 0, esriArcCounterClockwise = 1 }
 
-    public interface ISpatialReference { int FactoryCode { get; } string Name { get; } }
+    public interface ISpatialReference { int FactoryCode { get; } }
     public interface IGeometry
     {
         esriGeometryType GeometryType { get; }
@@ -52,21 +52,18 @@ namespace ESRI.ArcGIS.Geometry
     public interface IVector3D { void ConstructDifference(IPoint p1, IPoint p2); double Azimuth { get; } }
     public interface IGeometryFactory { IGeometry CreateGeometryFromEnumerator(IEnumGeometry enumGeometry); }
 
-    /// <summary>A spatial reference read from a .prj text: its WKT, name and EPSG code (0 when none).</summary>
+    /// <summary>A spatial reference read from a .prj text: its WKT and EPSG code (0 when none).</summary>
     public class SpatialReference : ISpatialReference
     {
         public SpatialReference(string wkt)
         {
             Wkt = wkt;
-            Match name = Regex.Match(wkt, "^\\s*\\w+\\[\"([^\"]*)\"");
-            Name = name.Success ? name.Groups[1].Value : "";
             // The last AUTHORITY of a WKT belongs to its outermost system.
             Match code = Regex.Matches(wkt, "AUTHORITY\\[\"EPSG\",\\s*\"?(\\d+)").Cast<Match>().LastOrDefault();
             FactoryCode = code != null ? int.Parse(code.Groups[1].Value) : 0;
         }
         public string Wkt { get; }
         public int FactoryCode { get; }
-        public string Name { get; }
     }
 
     /// <summary>Common part of the stand-in geometries: envelope and emptiness through NetTopologySuite.</summary>
