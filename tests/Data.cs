@@ -83,34 +83,9 @@ namespace Tests
             ((IRasterEdit)raster).Write(new PntClass(), (IPixelBlock)block);
         }
 
-        /// <summary>A map document with the files as layers, named by file name, as the host makes it: "name.shp#0,2" selects FIDs 0 and 2.</summary>
+        /// <summary>A map document with the files (in dir) as layers, made by the host: "name.shp#0,2" selects FIDs 0 and 2.</summary>
         internal static IMxDocument Document(string dir, params string[] files)
-        {
-            var doc = new MxDocumentClass();
-            foreach (string spec in files)
-            {
-                string[] parts = spec.Split('#');
-                string name = Path.GetFileNameWithoutExtension(parts[0]);
-                ILayer layer;
-                if (parts[0].EndsWith(".tif"))
-                {
-                    var rl = new RasterLayerClass();
-                    rl.CreateFromDataset(((IRasterWorkspace2)new RasterWorkspaceFactoryClass().OpenFromFile(dir, 0)).OpenRasterDataset(parts[0]));
-                    layer = rl;
-                }
-                else
-                {
-                    IFeatureClass fc = ((IFeatureWorkspace)new ShapefileWorkspaceFactoryClass().OpenFromFile(dir, 0)).OpenFeatureClass(name);
-                    var fl = new FeatureLayerClass { FeatureClass = fc };
-                    if (parts.Length > 1) foreach (string oid in parts[1].Split(',')) fl.Add(fc.GetFeature(int.Parse(oid)));
-                    layer = fl;
-                }
-                layer.Name = name;
-                doc.FocusMap.AddLayer(layer);
-            }
-            ESRI.ArcGIS.Desktop.AddIns.AddInHost.Application = new ESRI.ArcGIS.Framework.ApplicationClass(doc);
-            return doc;
-        }
+            => ArcMapStandIn.Program.OpenDocument(files.Select(f => Path.Combine(dir, f)));
 
         /// <summary>Reads a shapefile back from disk: per feature, its values by field name ("Shape" the geometry).</summary>
         internal static List<Dictionary<string, object>> Read(string dir, string name)

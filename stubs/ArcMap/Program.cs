@@ -11,23 +11,29 @@ using ESRI.ArcGIS.Geodatabase;
 
 namespace ArcMapStandIn
 {
-    static class Program
+    public static class Program
     {
         [STAThread]
         static void Main(string[] args)
         {
+            IMxDocument doc = OpenDocument(args);
+            System.Windows.Forms.Application.EnableVisualStyles();
+            System.Windows.Forms.Application.Run(new MainForm(doc));
+        }
+
+        /// <summary>The map document with the files as layers, handed to the add-in as ArcMap does.</summary>
+        public static IMxDocument OpenDocument(IEnumerable<string> files)
+        {
             var doc = new MxDocumentClass();
             // Layers are added in the command line's order, so the map takes the spatial reference of the first that has one.
-            foreach (string arg in args)
+            foreach (string arg in files)
             {
                 ILayer layer = OpenLayer(arg);
                 if (layer != null) doc.FocusMap.AddLayer(layer);
             }
             // As ArcMap does: the add-in reads its application (and through it the document) from AddInHost.
             ESRI.ArcGIS.Desktop.AddIns.AddInHost.Application = new ESRI.ArcGIS.Framework.ApplicationClass(doc);
-
-            System.Windows.Forms.Application.EnableVisualStyles();
-            System.Windows.Forms.Application.Run(new MainForm(doc));
+            return doc;
         }
 
         // "path.shp" or "path.shp#0,2" (OIDs to select) gives a feature layer; "path.tif" a raster layer.
