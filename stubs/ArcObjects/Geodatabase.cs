@@ -142,7 +142,7 @@ namespace ESRI.ArcGIS.Geodatabase
     }
 
     /// <summary>A feature: its OID, shape and the values of the non-OID, non-geometry fields.</summary>
-    internal class Feature : IFeature, ICursor
+    internal class Feature : IFeature
     {
         internal readonly TableBase Table;
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
