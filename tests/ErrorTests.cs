@@ -15,6 +15,10 @@ namespace Tests
             var pts = Data.Shapefile(dir, "pts", esriGeometryType.esriGeometryPoint, "DIPDIR", "DIP");
             Data.Add(pts, Data.Pt(0, 0), 120, 30);
             Data.Add(pts, Data.Pt(50, 50), 130, 40);
+            Data.Dem(dir, "dem.tif", 100, 100, (x, y) => 10);
+            var lines = Data.Shapefile(dir, "lines", esriGeometryType.esriGeometryPolyline);
+            Data.Add(lines, Data.Line(10, 10, 90, 10));
+            Data.Add(lines, Data.Line(10, 20, 90, 20));
             return dir;
         }
 
@@ -22,7 +26,7 @@ namespace Tests
         public void MissingLayerOrFieldStopsTheTool()
         {
             string dir = PointsWithOrientation();
-            var doc = Data.Document(dir, "pts.shp");
+            var doc = Data.Document(dir, "pts.shp", "lines.shp#0", "dem.tif");
             bool ok = true;
 
             Assert.Equal(new[] { "Input layer was not found in Table of Content." },
@@ -37,8 +41,10 @@ namespace Tests
             Assert.Equal(new[] { "Feature class must be polyline geometry!" },
                 Data.Boxes(() => ok = OAToolsClass.CalcHisto(doc, "pts", "", "", dir, "out", false, "line", 0, null)));
             Assert.False(ok);
-            Assert.Equal(new[] { "Layer with specified name wasn't found: lines", "CSBasicClass.GetSelectedFeatureGeometry returned null." },
-                Data.Boxes(() => CSToolsClass.NCreateProfile(doc, "lines", "dem", 1, "out")));
+            Assert.Equal(new[] { "Layer with specified name wasn't found: roads", "CSBasicClass.GetSelectedFeatureGeometry returned null." },
+                Data.Boxes(() => CSToolsClass.NCreateProfile(doc, "roads", "dem", 1, "out")));
+            Assert.Equal(new[] { "Fields: DIPDIR or SLOPE wasn't found in the input table." },
+                Data.Boxes(() => CSToolsClass.CSApparentDipsTool(doc, "lines", "dem", "pts", "DIPDIR", "SLOPE", 50, 10, 1, "out")));
             Assert.Empty(Directory.GetFiles(dir, "out*"));
         }
 
@@ -65,10 +71,6 @@ namespace Tests
         public void EmptySelectionOrAreaGivesNoOutput()
         {
             string dir = PointsWithOrientation();
-            Data.Dem(dir, "dem.tif", 100, 100, (x, y) => 10);
-            var lines = Data.Shapefile(dir, "lines", esriGeometryType.esriGeometryPolyline);
-            Data.Add(lines, Data.Line(10, 10, 90, 10));
-            Data.Add(lines, Data.Line(10, 20, 90, 20));
             var area = Data.Shapefile(dir, "area", esriGeometryType.esriGeometryPolygon);
             Data.Add(area, Data.Square(200, 200, 300, 300));
             var doc = Data.Document(dir, "pts.shp", "lines.shp#0,1", "dem.tif", "area.shp");
@@ -77,10 +79,13 @@ namespace Tests
 
             Assert.Equal("number of selected features must be 1!",
                 Data.Boxes(() => CSToolsClass.NCreateProfile(doc, "lines", "dem", 1, "prof")).First());
+            CrossSectionParams.CSPolyline = (IPolyline)Data.Line(10, 10, 90, 10);      // the line of an earlier run
+            Assert.Equal(new[] { "number of selected features must be 1!" },
+                Data.Boxes(() => CSToolsClass.CSApparentDipsTool(doc, "lines", "dem", "pts", "DIPDIR", "DIP", 50, 10, 1, "dips")));
             Assert.Equal(new[] { "No input features. Selected features are outside the area of interest." },
                 Data.Boxes(() => ok = OAToolsClass.SpatialAveragingTool2(doc, "pts", "DIPDIR", "DIP", 10, 20, dir, "axes", "axes", aoi)));
             Assert.False(ok);
-            Assert.Empty(Directory.GetFiles(dir, "prof*").Concat(Directory.GetFiles(dir, "axes*")));
+            Assert.Empty(Directory.GetFiles(dir, "prof*").Concat(Directory.GetFiles(dir, "axes*")).Concat(Directory.GetFiles(dir, "dips*")));
         }
     }
 }

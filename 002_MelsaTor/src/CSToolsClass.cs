@@ -1403,9 +1403,63 @@ namespace MelsaTor
             }
         }
 
+        /// <summary>
+        /// Apparent dips along the selected cross section line: the planes of the tecto layer (selected, else all)
+        /// averaged within pv of samples every n map units, with their apparent dips on each segment's azimuth.
+        /// </summary>
         public static void CSApparentDipsTool(IMxDocument mxdoc, string csLineLayerName, string dmrLayerName, string tectoLayerName,
             string DDfieldName, string DfieldName, double pv, double n, double exag, string outLayerName)
         {
+            IMap map = CSBasicClass.GetMap(mxdoc);
+            CrossSectionParams.CSPolyline = null;                   // a run without one selected line must not reuse the previous line
+            GetCSPolyline(map, csLineLayerName);
+            IPolyline polyline = CrossSectionParams.CSPolyline;
+            if (polyline == null) return;
+            IFeatureLayer flayerCsLine = CSBasicClass.GetLayerByName2(csLineLayerName, map) as IFeatureLayer;
+
+            IRaster2 raster2 = CSBasicClass.GetRaster(dmrLayerName, map);
+            if (raster2 == null) return;
+
+            IFeatureLayer flayerTecto = CSBasicClass.GetLayerByName2(tectoLayerName, map) as IFeatureLayer;
+            if (flayerTecto == null)
+            {
+                MessageBox.Show("Layer with specified name wasn't found: " + tectoLayerName);
+                return;
+            }
+
+            int DDfieldIdx = flayerTecto.FeatureClass.Fields.FindField(DDfieldName);
+            int DfieldIdx = flayerTecto.FeatureClass.Fields.FindField(DfieldName);
+            if (DDfieldIdx == -1 || DfieldIdx == -1)
+            {
+                MessageBox.Show("Fields: " + DDfieldName + " or " + DfieldName + " wasn't found in the input table.");
+                return;
+            }
+
+            IFeatureCursor fCur = CSBasicClass.GetFeatureCursorFromSelectionOrAllFeatures(flayerTecto, null, esriSpatialRelEnum.esriSpatialRelIntersects, "");
+            if (fCur == null) return;
+            List<object[]> tectoList = CSBasicClass.ListOfXYOrientations(fCur, DDfieldIdx, DfieldIdx);
+
+            ISegmentCollection segmentCol = polyline as ISegmentCollection;
+            List<object[]> csSpatialList = new List<object[]>();
+            CSFunctions.ClearLists();
+            for (int i = 0; i < segmentCol.SegmentCount; i++)
+            {
+                ISegment segment = segmentCol.get_Segment(i);
+                double fX = segment.FromPoint.X;
+                double fY = segment.FromPoint.Y;
+                double tX = segment.ToPoint.X;
+                double tY = segment.ToPoint.Y;
+
+                CSFunctions.CSLength(Math.Abs(fX - tX), Math.Abs(fY - tY));      // keeps startLength of this segment
+                double segAz = OAFunctions.GetAzimuthFrom2Points(tX - fX, tY - fY);
+                // conti is false for the first segment only, as cont in NCreateProfile.
+                csSpatialList.AddRange(SpatialAveragesAlongTheCSline(tectoList, fX, fY, tX, tY, segAz, i != 0, raster2, exag, n, pv, DDfieldName, DfieldName));
+            }
+            CSFunctions.ClearLists();
+
+            // The output lies on the profile: "x" is the length along the line and "y" the height.
+            string[] fields = new string[8] { "mapX", "mapY", "z", "x", "y", DDfieldName, DfieldName, "appDip" };
+            CSBasicClass.ExportOutput(mxdoc, fields, csSpatialList, CSBasicClass.GetPathForALayer(flayerCsLine), outLayerName, "export");
         }//**END of CSApparentDipsTool
 
         /// <summary>
@@ -1445,10 +1499,9 @@ namespace MelsaTor
 
             PlaneStr planestr = new PlaneStr();
             
-            // Only Y is tested to end the walk, so a segment with nearly constant Y may pass tY
-            // after one step or run for many steps.
-            while (pY * OAFunctions.Step(fY, tY)
-                <= tY * OAFunctions.Step(fY, tY))
+            bool steep = (Math.Abs(tY - fY) > Math.Abs(tX - fX));
+            while (steep ? pY * OAFunctions.Step(fY, tY) <= tY * OAFunctions.Step(fY, tY)
+                         : pX * OAFunctions.Step(fX, tX) <= tX * OAFunctions.Step(fX, tX))
             {
                 check = CSBasicClass.GetPixelValue(raster2, pX, pY);
                 if (Convert.ToDouble(check) == 0)
