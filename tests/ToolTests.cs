@@ -28,9 +28,9 @@ namespace Tests
             var north = rows.Where(r => r["x"] <= 50).ToList();
             var east = rows.Where(r => r["x"] > 50).ToList();
             Assert.Equal(0, north.Min(r => r["x"]));
-            Assert.All(north, r => Assert.Equal(16.1, r["appDip"], 2));
+            Assert.All(north, r => { Assert.Equal(16.1, r["appDip"], 2); Assert.Equal(20, r["mapX"]); Assert.Equal(r["mapY"] - 10, r["x"]); });
             Assert.NotEmpty(east);
-            Assert.All(east, r => Assert.Equal(26.57, r["appDip"], 2));
+            Assert.All(east, r => { Assert.Equal(26.57, r["appDip"], 2); Assert.Equal(60, r["mapY"]); Assert.Equal(50 + r["mapX"] - 20, r["x"]); });
             Assert.NotNull(CSBasicClass.GetLayerByName2("dips", doc.FocusMap));
         }
     }

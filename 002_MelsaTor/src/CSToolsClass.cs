@@ -1489,8 +1489,8 @@ namespace MelsaTor
             double gX = System.Math.Sin(oc.Radians(segAz)) * n;
             double gY = System.Math.Cos(oc.Radians(segAz)) * n;
 
-            double pX = fX + Convert.ToInt32(conti) * OAFunctions.Step(fX, tX) * n;
-            double pY = fY + Convert.ToInt32(conti) * OAFunctions.Step(fY, tY) * n;
+            double pX = fX + Convert.ToInt32(conti) * gX;
+            double pY = fY + Convert.ToInt32(conti) * gY;
 
             double pZ = 0;
             double outCurrLenX = 0; double outCurrLenY = 0; double outCurrLen = 0;  //length and elevation values in the segment
