@@ -28,6 +28,36 @@ namespace Tests
         }
 
         [Fact]
+        public void PlaneThroughTwoLinesAndALineThroughAPlaneMeetWhereTheyShould()
+        {
+            PlaneStr plane = oaF.PlaneFromLines(0, 0, 90, 30);     // a horizontal northward line and one plunging 30 east
+            Assert.Equal(90, plane.dipdir, 1);
+            Assert.Equal(30, plane.dip, 1);
+
+            // A plane 090/60 through 0,0,0 and a line plunging 10 east from -100,0,0: their dot product is negative.
+            var p = oaF.IntersectPlaneLine(new PlaneStr { dipdir = 90, dip = 60 }, new LineStr { trend = 90, plunge = 10, Xa = -100 });
+            Assert.Equal(0, 0.866 * p.X + 0.5 * p.Z, 2);                    // on the plane (x east, z up)
+            Assert.Equal(System.Math.Tan(10 * System.Math.PI / 180), -p.Z / (p.X + 100), 2);   // on the line
+            Assert.Equal(0, p.Y, 6);
+        }
+
+        [Fact]
+        public void SmoothingDrawsTheTailPastTheLastWholeBlock()
+        {
+            var points = Enumerable.Range(0, 25).Select(i => new double[] { i, i }).ToList();
+            bool txt = CSFunctions.txtYes;
+            CSFunctions.txtYes = false;
+            try
+            {
+                CSFunctions.ClearLists();
+                CSFunctions.CreateBezierPoints11Smooth(points, 6);
+                Assert.Contains(CSFunctions.bezierPoints, b => b[0] > 21 && b[0] < 24);
+                Assert.Equal(24, CSFunctions.bezierPoints.Last()[0]);
+            }
+            finally { CSFunctions.txtYes = txt; CSFunctions.ClearLists(); }
+        }
+
+        [Fact]
         public void EigenAnalysisFindsTheMeanPoleOfACluster()
         {
             var normals = new List<double[]>();

@@ -47,6 +47,11 @@ namespace Tests
             Assert.Equal((100 + 0.5 * 120.5) * 2, profile.ToPoint.Y, 0);
             foreach (string txt in new[] { "_mapPoints", "_profilePoints", "_bezierPoints" })
                 Assert.True(File.Exists(Path.Combine(dir, "prof" + txt + ".txt")), txt);
+            // The second segment starts one step along it, on the line: the vertex 120,20 stands only as the
+            // first segment's last step and its end point.
+            var mapPoints = File.ReadAllLines(Path.Combine(dir, "prof_mapPoints.txt")).Select(l => l.Split(' ').Select(double.Parse).ToArray()).ToList();
+            Assert.Equal(2, mapPoints.Count(p => p[0] == 120 && p[1] == 20));
+            Assert.All(mapPoints.Where(p => p[1] > 20), p => Assert.Equal(120, p[0]));
             Assert.NotNull(CSBasicClass.GetLayerByName2("prof_CS_line", doc.FocusMap));
             Assert.False(File.Exists(Path.Combine(dir, "prof_CS_points.shp")));
         }

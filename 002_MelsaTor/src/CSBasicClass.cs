@@ -128,9 +128,8 @@ namespace MelsaTor
         {
             try
             {
-                // The background is set on a new frame that is not added to the layout here.
-                IMapFrame newMapFrame = new MapFrameClass();
-                newMapFrame.Map = pMap;
+                // The background is set on the layout's frame of pMap, the one AddDataFrame added.
+                IMapFrame newMapFrame = (mxdoc.PageLayout as IGraphicsContainer).FindFrame(pMap) as IMapFrame;
                 ISymbolBackground symbolBG = newMapFrame.Background as ISymbolBackground;
                 symbolBG = new SymbolBackgroundClass();
                 symbolBG.FillSymbol = (IFillSymbol)sFS;
@@ -1737,9 +1736,9 @@ namespace MelsaTor
 
                 return outputFL;
             }
-            catch
+            catch (Exception ex)
             {
-                return null;
+                throw new Exception(ex.Message + "\r\nError in CSBasic class.EventXY.");
             }
         }
 
@@ -2050,8 +2049,9 @@ namespace MelsaTor
                 }
                 return outputFL;
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Output layer couldn't be exported.\r\n" + ex.Message);
                 return outputFL;
             }
         }

@@ -105,11 +105,13 @@ namespace MelsaTor
 			if (File.Exists(fileName))
 			{
 				string line;
+				coordinates.Clear();
 				using (StreamReader sr = new StreamReader(File.OpenRead(fileName)))
 				{
 					while ((line = sr.ReadLine()) != null)
 					{
 						string[] lineParts = line.Split(' ');
+						coordinates.Add(new double[lineParts.Length]);
 						for (int j = 0; j < lineParts.Length; j++)
 						{
 							coordinates[i][j] = double.Parse(lineParts[j]);
@@ -137,9 +139,9 @@ namespace MelsaTor
 						string[] lineParts = line.Split(' ');
 						for (int j = 0; j < nColumns; j++)
 						{
-							// The dot is swapped for a comma before parsing. This assumes the
-							// current culture uses a comma as the decimal separator.
-							intArray[i, j] = double.Parse(lineParts[j].Replace(".", ","));
+							// A comma is read as a decimal point, as a dot is, whatever the
+							// current culture.
+							intArray[i, j] = double.Parse(lineParts[j].Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 						}
 						i++;
 					}
@@ -181,7 +183,7 @@ namespace MelsaTor
 								{
 									// i runs on across files, so rows from all files are stacked
 									// in the order the file names are given.
-									myArray[i, k] = double.Parse(lineParts[k].Replace(".", ","));
+									myArray[i, k] = double.Parse(lineParts[k].Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 								}
 								i++;
 							}
@@ -266,10 +268,10 @@ namespace MelsaTor
 				stepY = System.Math.Cos((tangent * 3.1415 / 180)) * step * OAFunctions.Step(fY, tY);
 			}
 
-			// When cont is true, the first sample is moved one step past the start. This stops the
-			// shared vertex of a continued line from being sampled twice.
-			double actX = fX + System.Convert.ToInt32(cont) * OAFunctions.Step(fX, tX) * step;
-			double actY = fY + System.Convert.ToInt32(cont) * OAFunctions.Step(fY, tY) * step;
+			// When cont is true, the first sample is moved one step along the line past the start.
+			// This stops the shared vertex of a continued line from being sampled twice.
+			double actX = fX + System.Convert.ToInt32(cont) * stepX;
+			double actY = fY + System.Convert.ToInt32(cont) * stepY;
 			double hl = 0;
 			int count = 0;
 
@@ -280,7 +282,7 @@ namespace MelsaTor
 				// decimals keeps the step sum from drifting.
 				while (actY * OAFunctions.Step(fY, tY) <= tY * OAFunctions.Step(fY, tY))
 				{
-					for (int i = 0; i < nRows; i++)
+					for (int i = 0; i < myArray.GetLength(0); i++)
 					{
 						// The grid cell whose lower-left corner lies within one cellsize below and
 						// to the left of the current point supplies the height. If no cell
@@ -301,7 +303,7 @@ namespace MelsaTor
 			{
 				while (actX * OAFunctions.Step(fX, tX) <= tX * OAFunctions.Step(fX, tX))
 				{
-					for (int i = 0; i < nRows; i++)
+					for (int i = 0; i < myArray.GetLength(0); i++)
 					{
 						if (actX - myArray[i, 0] < cellsize && actX - myArray[i, 0] >= 0 && actY - myArray[i, 1] < cellsize && actY - myArray[i, 1] >= 0)
 						{
@@ -623,14 +625,16 @@ namespace MelsaTor
 			bmp.SetResolution(resolution, resolution);
 		}
 
+		// The heights of the whole profile drawn so far, every line's, not only the current
+		// line's map points (cleared after each line is drawn).
 		private static double MaxElevation()
 		{
-			double maxElev = mapPoints[0][2];
-			for (int i = 1; i < mapPoints.Count; i++)
+			double maxElev = profilePoints[0][1];
+			for (int i = 1; i < profilePoints.Count; i++)
 			{
-				if (maxElev < mapPoints[i][2])
+				if (maxElev < profilePoints[i][1])
 				{
-					maxElev = mapPoints[i][2];
+					maxElev = profilePoints[i][1];
 				}
 			}
 			return maxElev;
@@ -638,12 +642,12 @@ namespace MelsaTor
 
 		private static double MinElevation()
 		{
-			double minElev = mapPoints[0][2];
-			for (int i = 1; i < mapPoints.Count; i++)
+			double minElev = profilePoints[0][1];
+			for (int i = 1; i < profilePoints.Count; i++)
 			{
-				if (minElev > mapPoints[i][2])
+				if (minElev > profilePoints[i][1])
 				{
-					minElev = mapPoints[i][2];
+					minElev = profilePoints[i][1];
 				}
 			}
 			return minElev;
@@ -880,8 +884,10 @@ namespace MelsaTor
 				}
 				catch
 				{
-					// Near the end, the indices run out and an exception jumps here. The points
-					// collected so far are then drawn with t samples.
+					// Near the end, the indices run out and an exception jumps here before the list
+					// is filled. The points left from the last joint on are then drawn with t samples.
+					for (int i = j * 10; i < pointList.Count; i++)
+						list.Add(i == j * 10 && j > 0 ? new double[] { xNew113, yNew113 } : new double[] { pointList[i][0], pointList[i][1] });
 					Bezier2D(list, t);
 					list.Clear();
 				}
@@ -1119,9 +1125,9 @@ namespace MelsaTor
 
 		public static void ExportToJPG(string fullpath)
 		{
-			// The save only happens when a file already exists at fullpath, so it overwrites an
-			// existing image.
-			if (!FileExists(fullpath))
+			// The save only happens when the folder of fullpath exists; an existing image is
+			// overwritten.
+			if (!FolderExists(Path.GetDirectoryName(fullpath)))
 			{
 				System.Windows.Forms.MessageBox.Show("Specified path doesn't exist.");
 			}
@@ -1229,8 +1235,8 @@ namespace MelsaTor
 		{
 			gr = Graphics.FromImage(bmp);
 			Pen p = new Pen(Brushes.Black);
-			// This uses the same vertical reference as DrawBeziersLine, so it must run while
-			// mapPoints still holds that profile.
+			// This uses the same vertical reference as DrawBeziersLine, the highest point of
+			// profilePoints.
 			int maxElev = MetersToPixels(MaxElevation(), resolution, scale);
 			if (pointList != null)
 			{

@@ -552,9 +552,10 @@ namespace MelsaTor
                     return;
                 }
 
-                // Captured before the steep swap, so it stays an X map coordinate and the
-                // intersection offsets below are measured along X from here.
+                // Captured before the steep swap, so they stay map coordinates and the
+                // intersection offsets below are measured from here.
                 double cont = fPX;                                                              // X coordinate where sampling of the segment begins
+                double contY = fPY;                                                             // Y coordinate where sampling of the segment begins
 
 
                 double tPX = segment.ToPoint.X;
@@ -702,11 +703,10 @@ namespace MelsaTor
                             {
                                 continue;
                             }
-                            // The distance along the profile is taken from the X offset from the
-                            // sampling start divided by sin of the bearing, which assumes the
-                            // bearing is not 0 or 180.
+                            // The distance along the profile is the point's distance from the
+                            // sampling start, so a north-south segment (bearing 0) works too.
                             double deltaX = Math.Abs(pIntersectionPoint.X - cont);
-                            double deltaY = deltaX / Math.Sin(AzBezirk * 3.1415 / 180);
+                            double deltaY = Math.Sqrt(deltaX * deltaX + Math.Pow(pIntersectionPoint.Y - contY, 2));
                             Point topoIntPoints = new Point();
                             topoIntPoints.X = Y + deltaY;
                             topoIntPoints.Y = Convert.ToDouble(CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y)) * (exag + 1);
@@ -852,7 +852,7 @@ namespace MelsaTor
             {
                 // cont is false for the first segment only; later segments shift their first
                 // sample by one step so the shared vertex is not sampled twice.
-                if (i == 0) cont = false;
+                cont = (i != 0);
                 segment = segmentCol.get_Segment(i);
                 double fX = segment.FromPoint.X;
                 double fY = segment.FromPoint.Y;
@@ -937,10 +937,10 @@ namespace MelsaTor
             }
 
 
-            // With cont true the first sample is offset by one step from the FromPoint;
+            // With cont true the first sample is one step along the segment from the FromPoint;
             // Convert.ToInt32 turns the flag into 0 or 1.
-            double pX = fX + Convert.ToInt32(cont) * OAFunctions.Step(fX, tX) * CSFunctions.step;
-            double pY = fY + Convert.ToInt32(cont) * OAFunctions.Step(fY, tY) * CSFunctions.step;
+            double pX = fX + Convert.ToInt32(cont) * CSFunctions.stepX;
+            double pY = fY + Convert.ToInt32(cont) * CSFunctions.stepY;
             double pZ = 0;
 
             int i = 0;

@@ -125,8 +125,8 @@ namespace MelsaTor
 
         /// <summary>
         /// The plane normal is the cross product of the two line vectors, turned so that nz is not
-        /// negative. Dip is asin(nz) after normalising. Identical inputs return 999 for both
-        /// fields.
+        /// negative. After normalising it is the pole (plunge asin(nz)), and the plane is turned
+        /// from it by PoleToPlane. Identical inputs return 999 for both fields.
         /// </summary>
         public PlaneStr PlaneFromLines(double trend1, double plunge1, double trend2, double plunge2)
         {
@@ -173,7 +173,7 @@ namespace MelsaTor
                 plane.dipdir = XRadians(plane.dipdir);
                 plane.dipdir = ZeroTwoPi(plane.dipdir);
             }
-            return plane;
+            return PoleToPlane(plane.dipdir, plane.dip);
         }//PlaneFromLines()
 
         /// <summary>
@@ -506,8 +506,8 @@ namespace MelsaTor
             double denumerator = nx * dlprojx + ny * dlprojy + nz * dlprojz;
             // When the line meets the plane at a near-zero angle, sentinels are returned. 999
             // means the line point lies in the plane. 111 means the line is parallel and off the
-            // plane. Every value below 1e-8 takes this branch, negative ones included.
-            if (denumerator < 0.00000001)
+            // plane. Only a value within 1e-8 of zero, of either sign, takes this branch.
+            if (Math.Abs(denumerator) < 0.00000001)
             {
                 if (numerator == 0)
                 {

@@ -1202,7 +1202,7 @@ namespace MelsaTor
                 {
                     DD = Convert.ToDouble(feat.get_Value(idxDD));
                     D = Convert.ToDouble(feat.get_Value(idxD));
-                    normal = oaF.Vector(DD, D); //normal to structure
+                    normal = oaF.Normal(DD, D); //normal to structure
 
                     oaF.AngleToXYinProj(normal, out N, out E);
 
@@ -1730,7 +1730,8 @@ namespace MelsaTor
 
         /// <summary>
         /// Test path that bins azimuths of a polyline layer inside the first AOI feature and draws
-        /// into an existing class. The azList it passes holds { mean, from-to, length }.
+        /// into an existing class. The azList it passes holds { azimuth, length } per segment for
+        /// wayOfAz 0, else { mean, from-to, length } per polyline, as in CalcHisto.
         /// </summary>
         public static void testhisto(IMxDocument mxdoc, IFeatureClass newFC, string plineLayerName, string workspace, bool weighted, int wayOfAz,
             string aoiLayerName)
@@ -1754,7 +1755,7 @@ namespace MelsaTor
             if (fCur == null) return;
 
             // create azimuth histo
-            List<double[]> azList = CreateAzimuthsList(fCur, "line", 0);
+            List<double[]> azList = wayOfAz == 0 ? CreateSegmentsAzimuthsList(fCur) : CreateAzimuthsList(fCur, "line", 0);
 
 
             // calc azimuths and weighs

@@ -83,7 +83,7 @@ namespace ESRI.ArcGIS.Carto
     public interface IPageLayout { }
     public interface IElement { IGeometry Geometry { get; set; } }
     public interface IMarkerElement { ISymbol Symbol { get; set; } }
-    public interface IGraphicsContainer { void AddElement(IElement element, int zorder); }
+    public interface IGraphicsContainer { void AddElement(IElement element, int zorder); object FindFrame(object frameObject); }
     public interface IBackground { }
     public interface ISymbolBackground : IBackground { IFillSymbol FillSymbol { get; set; } }
     public interface IMapFrame { IMap Map { get; set; } IBackground Background { get; set; } }
@@ -196,6 +196,8 @@ namespace ESRI.ArcGIS.Carto
         public IMap FocusMap { get => this; set { } }
         public void Refresh() { }
         public void AddElement(IElement element, int zorder) => Elements.Add(element);
+        /// <summary>The map frame element that shows the given map, or null.</summary>
+        public object FindFrame(object frameObject) => Elements.OfType<IMapFrame>().FirstOrDefault(f => f.Map == frameObject);
         public int StandaloneTableCount => tables.Count;
         public IStandaloneTable get_StandaloneTable(int index) => tables[index];
         public void AddStandaloneTable(IStandaloneTable table) => tables.Add(table);
@@ -230,6 +232,8 @@ namespace ESRI.ArcGIS.Carto
         public IMap FocusMap { get => document.FocusMap; set => document.FocusMap = value; }
         public void Refresh() { }
         public void AddElement(IElement element, int zorder) => Elements.Add(element);
+        /// <summary>The map frame element that shows the given map, or null.</summary>
+        public object FindFrame(object frameObject) => Elements.OfType<IMapFrame>().FirstOrDefault(f => f.Map == frameObject);
     }
 
     internal class Maps : IMaps
