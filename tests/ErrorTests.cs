@@ -49,6 +49,17 @@ namespace Tests
         }
 
         [Fact]
+        public void FoldAxesFormWithNoActiveMapSaysSoAndStaysEmpty()
+        {
+            var doc = Data.Document(Data.NewFolder());
+            doc.FocusMap = null;
+            SyteVex.FoldAxesForm form = null;
+            Assert.Equal(new[] { "The active map has no Spatial reference!" },
+                Data.Boxes(() => { new SyteVex.FoldAxesBtn().Click(); form = System.Windows.Forms.Application.OpenForms.OfType<SyteVex.FoldAxesForm>().Last(); }));
+            using (form) Assert.Empty(form.ComboBox1.Items);
+        }
+
+        [Fact]
         public void ExistingOutputIsNotOverwritten()
         {
             string dir = PointsWithOrientation();

@@ -83,6 +83,10 @@ namespace Tests
             {
                 Assert.Empty(Screens.Fill(form, "TextBox3", "50", "TextBox4", "1000", "ComboBox1", "pts"));
                 Assert.Equal("Axes_pts", form.TextBox2.Text);
+                Assert.Equal(("4", "4"), (form.TextBox5.Text, form.TextBox6.Text));      // the grid of the 16 nodes below
+                Screens.Fill(form, "TextBox3", "25");
+                Assert.Equal(("150", "6"), (form.TextBox7.Text, form.TextBox5.Text));     // padded by the new interval
+                Screens.Fill(form, "TextBox3", "50");
                 Assert.Equal(new[] { "Succeeded! (25 input features.)" }, Screens.Click(form, "Button4"));
 
                 Screens.Click(form, "Button1");

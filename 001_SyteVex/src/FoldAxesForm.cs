@@ -20,6 +20,8 @@ namespace SyteVex
     {
         private IMap map;
         private IGeometry? aoiGeometry = null;
+        // The chosen layer's (or selection's) envelope, kept so the grid can follow a new interval.
+        private IEnvelope pEnvelope = null;
         // SpAveragForm sets these to "averages" and "Averages_".
         protected string mode = "axes", prefix = "Axes_";
         /// <summary>
@@ -101,8 +103,8 @@ namespace SyteVex
                     pv = Convert.ToDouble(TextBox4.Text);
                 }
 
-                // Check the Spatial Reference
-                if (map.SpatialReference is null)
+                // Check the Spatial Reference (no active map has none either)
+                if (map?.SpatialReference is null)
                 {
                     MessageBox.Show("The active map has no Spatial reference!");
                     return;
@@ -200,7 +202,6 @@ namespace SyteVex
                 if (iSelFeatCount == 0) Label16.Text = "No features selected. The tool works with all features.";
                 else Label16.Text = Convert.ToString(iSelFeatCount) + " features selected. The tool works with this selection.";
 
-                IEnvelope pEnvelope;
                 IGeoDataset pGeoDataset;
 
                 // With a selection, the grid covers the envelope of the selected geometries.
@@ -252,9 +253,10 @@ namespace SyteVex
                 TextBox7.Text = Convert.ToString(Math.Round(w, 0));
                 TextBox8.Text = Convert.ToString(Math.Round(h, 0));
 
-                // Station count includes both ends: 12,000 / 1000 = 12, plus 1 gives 13 stations.
-                TextBox5.Text = Convert.ToString(Math.Round(w / n, 0) + 1);
-                TextBox6.Text = Convert.ToString(Math.Round(h / n, 0) + 1);
+                // Station count as the grid of the tool makes it, from xmin while below xmax:
+                // 12,000 / 1000 gives 12 stations.
+                TextBox5.Text = Convert.ToString(Math.Ceiling(w / n));
+                TextBox6.Text = Convert.ToString(Math.Ceiling(h / n));
             }
             catch (Exception ex)
             {
@@ -320,14 +322,17 @@ namespace SyteVex
                 return;
             }
 
-            double width, height;
-            // Width and height are only filled once a layer has been chosen. Until then this stops
+            // The envelope is only kept once a layer has been chosen. Until then this stops
             // silently.
-            if (!double.TryParse(TextBox7.Text, out width) || !double.TryParse(TextBox8.Text, out height)) return;
+            if (pEnvelope is null) return;
 
-            // Divides the rounded padded width shown in TextBox7, not the raw envelope.
-            TextBox5.Text = Convert.ToString(Math.Round(width / n));
-            TextBox6.Text = Convert.ToString(Math.Round(height / n));
+            // Pads the envelope by the new interval on each side, as the layer choice does.
+            double width = pEnvelope.XMax - pEnvelope.XMin + 2 * n;
+            double height = pEnvelope.YMax - pEnvelope.YMin + 2 * n;
+            TextBox7.Text = Convert.ToString(Math.Round(width, 0));
+            TextBox8.Text = Convert.ToString(Math.Round(height, 0));
+            TextBox5.Text = Convert.ToString(Math.Ceiling(width / n));
+            TextBox6.Text = Convert.ToString(Math.Ceiling(height / n));
         }
         private void TextBox4_TextChanged(System.Object sender, System.EventArgs e)
         {
@@ -399,8 +404,8 @@ namespace SyteVex
 
         private void Button5_Click(System.Object sender, System.EventArgs e)
         {
-            HelpForm hlp = new HelpForm();
-            hlp.ShowDialog();
+            using (HelpForm hlp = new HelpForm())
+                hlp.ShowDialog();
         }
 
         private void Label4_Click(System.Object sender, System.EventArgs e)

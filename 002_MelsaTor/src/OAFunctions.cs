@@ -982,8 +982,8 @@ namespace MelsaTor
 
         /// <summary>
         /// Data rows are x, y, dip direction and dip. The grid starts one step n below the minimum
-        /// and runs past the maximum, so border data are covered. Example: with x from 0 to 100 and
-        /// n of 50, the columns are -50, 0, 50, 100 and 150.
+        /// and runs while below the maximum plus n, so border data are covered. Example: with x from
+        /// 0 to 100 and n of 50, the columns are -50, 0, 50 and 100.
         /// </summary>
         public static List<object[]> SpatialAveraging(List<object[]> dataList, double n, double pv)
         {
