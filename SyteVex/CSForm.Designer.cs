@@ -90,7 +90,7 @@ namespace SyteVex
             this.CmbCSLine.Name = "CmbCSLine";
             this.CmbCSLine.Size = new System.Drawing.Size(279, 21);
             this.CmbCSLine.TabIndex = 27;
-            this.CmbCSLine.SelectedIndexChanged += new System.EventHandler(this.CmbCSLine_SelectedIndexChanged_1);
+            this.CmbCSLine.SelectedIndexChanged += new System.EventHandler(this.CmbCSLine_SelectedIndexChanged);
             // 
             // CmbIdInt
             // 
@@ -151,7 +151,7 @@ namespace SyteVex
             this.CmbIntersec.Name = "CmbIntersec";
             this.CmbIntersec.Size = new System.Drawing.Size(280, 21);
             this.CmbIntersec.TabIndex = 40;
-            this.CmbIntersec.SelectedIndexChanged += new System.EventHandler(this.CmbIntersec_SelectedIndexChanged_1);
+            this.CmbIntersec.SelectedIndexChanged += new System.EventHandler(this.CmbIntersec_SelectedIndexChanged);
             // 
             // label7
             // 
@@ -181,7 +181,7 @@ namespace SyteVex
             this.BtnCSTopo.TabIndex = 37;
             this.BtnCSTopo.Text = "Create Profile";
             this.BtnCSTopo.UseVisualStyleBackColor = true;
-            this.BtnCSTopo.Click += new System.EventHandler(this.BtnCSTopo_Click_1);
+            this.BtnCSTopo.Click += new System.EventHandler(this.BtnCSTopo_Click);
             // 
             // TxbOutLShp
             // 

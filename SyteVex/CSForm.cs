@@ -79,7 +79,7 @@ namespace SyteVex
             }
         }
 
-        private void CmbIntersec_SelectedIndexChanged_1(object sender, EventArgs e)
+        private void CmbIntersec_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
@@ -97,9 +97,9 @@ namespace SyteVex
                     return;
                 }
                 //get fields
-                ESRI.ArcGIS.Carto.IFeatureLayer pFC = pLayer as ESRI.ArcGIS.Carto.IFeatureLayer;
-                ESRI.ArcGIS.Geodatabase.IFeatureClass pTn = pFC.FeatureClass;
-                ESRI.ArcGIS.Geodatabase.ITable pTable = pTn as ESRI.ArcGIS.Geodatabase.ITable;
+                ESRI.ArcGIS.Carto.IFeatureLayer pFL = pLayer as ESRI.ArcGIS.Carto.IFeatureLayer;
+                ESRI.ArcGIS.Geodatabase.IFeatureClass pFC = pFL.FeatureClass;
+                ESRI.ArcGIS.Geodatabase.ITable pTable = pFC as ESRI.ArcGIS.Geodatabase.ITable;
                 ESRI.ArcGIS.Geodatabase.IFields pFlds = pTable.Fields;
                 // Cleared first so switching to another intersection layer does not mix in fields
                 // from the one chosen before.
@@ -117,7 +117,7 @@ namespace SyteVex
             }
         }
 
-        private void CmbCSLine_SelectedIndexChanged_1(object sender, EventArgs e)
+        private void CmbCSLine_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
@@ -156,7 +156,7 @@ namespace SyteVex
             }
         }
 
-        private void BtnCSTopo_Click_1(object sender, EventArgs e)
+        private void BtnCSTopo_Click(object sender, EventArgs e)
         {
             try
             {

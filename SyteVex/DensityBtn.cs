@@ -22,8 +22,8 @@ namespace SyteVex
         protected override void OnClick()
         {
             //create form
-            DensityForm pForm = new DensityForm();
-            pForm.Show();
+            DensityForm form = new DensityForm();
+            form.Show();
         }
 
         protected override void OnUpdate()

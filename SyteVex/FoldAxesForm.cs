@@ -219,7 +219,6 @@ namespace SyteVex
                 else
                 {
                     pGeoDataset = selected as IGeoDataset;
-                    _ = pGeoDataset.SpatialReference;
                     pEnvelope = pGeoDataset.Extent;
 
                 }
@@ -348,9 +347,9 @@ namespace SyteVex
         {
             try
             {
-                string mydocs = CSFunctions.GetDesktopAdress();
+                string desktop = CSFunctions.GetDesktopAdress();
                 // Same desktop file that Button1 writes.
-                string path = mydocs + "\\CStoolsFields.txt";
+                string path = desktop + "\\CStoolsFields.txt";
                 if (File.Exists(path))
                 {
                     string text;
@@ -379,20 +378,20 @@ namespace SyteVex
         {
             try
             {
-                string mydocs = CSFunctions.GetDesktopAdress();
-                string dip = ComboBox2.Text;
-                string dipdir = ComboBox3.Text;
+                string desktop = CSFunctions.GetDesktopAdress();
+                string dipdir = ComboBox2.Text;
+                string dip = ComboBox3.Text;
                 string angle = " ";
                 string real_dip = " ";
                 // The desktop folder must exist. Otherwise nothing is written and the exception
                 // carries this message.
-                if (!Directory.Exists(mydocs)) { throw new Exception("Cannot save on desktop."); }
-                string savePath = mydocs + "\\CStoolsFields.txt";
+                if (!Directory.Exists(desktop)) { throw new Exception("Cannot save on desktop."); }
+                string savePath = desktop + "\\CStoolsFields.txt";
                 using (StreamWriter writer = new StreamWriter(savePath, false))
                 {
                     // Writes one line of four comma-separated fields. The last two are single
                     // spaces, and Button2 reads only the first two.
-                    writer.Write(dip + "," + dipdir + "," + angle + "," + real_dip);
+                    writer.Write(dipdir + "," + dip + "," + angle + "," + real_dip);
                     writer.Flush();
                 }
             }

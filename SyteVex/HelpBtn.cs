@@ -13,9 +13,9 @@ namespace SyteVex
         {
             // Clears the active ArcMap tool before the help window opens.
             ArcMap.Application.CurrentTool = null; 
-            HelpForm form2 = new HelpForm();
+            HelpForm form = new HelpForm();
             // Show is modeless, so ArcMap stays usable and each click opens another help window.
-            form2.Show();
+            form.Show();
         }
 
         protected override void OnUpdate()

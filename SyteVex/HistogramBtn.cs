@@ -11,9 +11,9 @@ namespace SyteVex
 
         protected override void OnClick()
         {          
-           HistogramForm form1 = new HistogramForm(); // dialog box for getting input variables
+           HistogramForm form = new HistogramForm(); // dialog box for getting input variables
            // Show returns at once, and each click creates a separate HistogramForm.
-           form1.Show();
+           form.Show();
         }
 
         protected override void OnUpdate()

@@ -31,7 +31,7 @@ namespace SyteVex
             DialogResult result = folderBrowserDialog1.ShowDialog();
             if (result == DialogResult.OK)
             {
-                return Convert.ToString(folderBrowserDialog1.SelectedPath);
+                return folderBrowserDialog1.SelectedPath;
             }
             else
             {
