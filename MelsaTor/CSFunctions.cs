@@ -201,37 +201,36 @@ namespace MelsaTor
 		#region poznmky
 		public static int Poznamky()
 		{
-			int[] vektor = { 1, 2 };
-			double[] listm = new double[10];
-			listm[0] = 1;
-			listm[1] = 2;
-			mapPoints.Add(listm);
+			int[] vector = { 1, 2 };
+			double[] point = new double[10];
+			point[0] = 1;
+			point[1] = 2;
+			mapPoints.Add(point);
 
-			var seznam = new List<double>();//zskat seznam
-			seznam.Add(2.3);
-			var aaa = seznam[0];
-			int size = seznam.Count;
+			var list = new List<double>();//zskat seznam
+			list.Add(2.3);
+			var firstValue = list[0];
+			int size = list.Count;
 
-			double[,] pole = new double[3, 2]; //alokace prostoru pro tebale
-			pole[0, 0] = 3;
+			double[,] array = new double[3, 2]; //alokace prostoru pro tebale
+			array[0, 0] = 3;
 
-			int[,] matice =
+			int[,] matrix =
 			{
 				{1,2,3 },
 				{4,5,6 }
 			};
-			int length1 = matice.GetLength(0);
-			for (int x = 0; x < matice.GetLength(0); x++)
+			int length1 = matrix.GetLength(0);
+			for (int x = 0; x < matrix.GetLength(0); x++)
 			{
-				for (int y = 0; y < matice.GetLength(1); y++)
-					Console.WriteLine(matice[x, y]);
+				for (int y = 0; y < matrix.GetLength(1); y++)
+					Console.WriteLine(matrix[x, y]);
 			}
-			int[][] dratrovec = new int[2][];
-			dratrovec[0] = new int[4];
-			dratrovec[1] = new int[6];
-			int aa = mapPoints[0].Length;
-			int bb = mapPoints.Count;
-			return bb;
+			int[][] jagged = new int[2][];
+			jagged[0] = new int[4];
+			jagged[1] = new int[6];
+			int firstPointLength = mapPoints[0].Length;
+			return mapPoints.Count;
 		}
 		#endregion
 
@@ -247,13 +246,13 @@ namespace MelsaTor
 
 		public static void CreateMapPoints(double fX, double fY, double tX, double tY, double cellsize, bool cont)
 		{
-			double rozdX = tX - fX;
-			double rozdY = tY - fY;
-			double azimuth = OAFunctions.GetAzimuthFrom2Points(rozdX, rozdY);
-			double tangent = OAFunctions.GetPositiveTan(rozdX, rozdY);
-			Boolean dolu = System.Math.Abs(rozdY) > System.Math.Abs(rozdX);
+			double dX = tX - fX;
+			double dY = tY - fY;
+			double azimuth = OAFunctions.GetAzimuthFrom2Points(dX, dY);
+			double tangent = OAFunctions.GetPositiveTan(dX, dY);
+			Boolean steep = System.Math.Abs(dY) > System.Math.Abs(dX);
 
-			if (dolu)
+			if (steep)
 			{
 				// The step is taken along the dominant axis, so one cellsize on that axis gives a
 				// longer distance along the line. The angle is converted with 3.1415, not Math.PI.
@@ -272,10 +271,10 @@ namespace MelsaTor
 			// This stops the shared vertex of a continued line from being sampled twice.
 			double actX = fX + System.Convert.ToInt32(cont) * stepX;
 			double actY = fY + System.Convert.ToInt32(cont) * stepY;
-			double hl = 0;
+			double height = 0;
 			int count = 0;
 
-			if (dolu)
+			if (steep)
 			{
 				// Multiplying both sides by the direction sign (from OAFunctions.Step) turns the
 				// test into "not yet past tY" for either direction of travel. Rounding to 3
@@ -286,14 +285,14 @@ namespace MelsaTor
 					{
 						// The grid cell whose lower-left corner lies within one cellsize below and
 						// to the left of the current point supplies the height. If no cell
-						// matches, hl keeps the height of the previous sample, or 0 for the first
+						// matches, height keeps the height of the previous sample, or 0 for the first
 						// one.
 						if (actX - myArray[i, 0] < cellsize && actX - myArray[i, 0] >= 0 && actY - myArray[i, 1] < cellsize && actY - myArray[i, 1] >= 0)
 						{
-							hl = myArray[i, 2] * exagg;
+							height = myArray[i, 2] * exagg;
 						}
 					}
-					mapPoints.Add(new double[] { actX, actY, hl });
+					mapPoints.Add(new double[] { actX, actY, height });
 					actY = System.Math.Round((actY + stepY), 3);
 					actX = System.Math.Round((actX + stepX), 3);
 					count++;
@@ -307,10 +306,10 @@ namespace MelsaTor
 					{
 						if (actX - myArray[i, 0] < cellsize && actX - myArray[i, 0] >= 0 && actY - myArray[i, 1] < cellsize && actY - myArray[i, 1] >= 0)
 						{
-							hl = myArray[i, 2] * exagg;
+							height = myArray[i, 2] * exagg;
 						}
 					}
-					mapPoints.Add(new double[] { actX, actY, hl });
+					mapPoints.Add(new double[] { actX, actY, height });
 					actX = System.Math.Round((actX + stepX), 3);
 					actY = System.Math.Round((actY + stepY), 3);
 					count++;
@@ -318,7 +317,7 @@ namespace MelsaTor
 			}
 			// The exact end point is always appended, with the last sampled height, so the profile
 			// ends at the line's true length even when the steps overshoot.
-			mapPoints.Add(new double[] { tX, tY, hl });
+			mapPoints.Add(new double[] { tX, tY, height });
 			
 			if (txtYes)
 			{
@@ -386,8 +385,7 @@ namespace MelsaTor
 		{
 			try
 			{
-				string adress = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-				return adress;
+				return Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 			}
 			catch (Exception ex)
 			{
@@ -722,7 +720,7 @@ namespace MelsaTor
 			List<double[]> list = new List<double[]>();
 			// Each group of 6 shares its last point with the next one (a stride of 5). A short
 			// final group stops at the exception and is drawn with fewer control points.
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 5 + 1); j++)
+			for (int j = 0; j < pointList.Count / 5 + 1; j++)
 			{
 				for (int i = 0; i < 6; i++)
 				{
@@ -746,7 +744,7 @@ namespace MelsaTor
 		{
 			CreateFactorialTable();
 			List<double[]> list = new List<double[]>();
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 5 + 1); j++)
+			for (int j = 0; j < pointList.Count / 5 + 1; j++)
 			{
 				for (int i = 0; i < 6; i++)
 				{
@@ -769,7 +767,7 @@ namespace MelsaTor
 		{
 			CreateFactorialTable();
 			List<double[]> list = new List<double[]>();
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 10 + 1); j++)
+			for (int j = 0; j < pointList.Count / 10 + 1; j++)
 			{
 				for (int i = 0; i < 11; i++)
 				{
@@ -796,7 +794,7 @@ namespace MelsaTor
 		{
 			CreateFactorialTable();
 			List<double[]> list = new List<double[]>();
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 3 + 1); j++)
+			for (int j = 0; j < pointList.Count / 3 + 1; j++)
 			{
 				for (int i = 0; i < 4; i++)
 				{
@@ -833,14 +831,14 @@ namespace MelsaTor
 			double y2 = 0;
 			double x3 = 0;
 			double y3 = 0;
-			double x4 = 0;
-			double y4 = 0;
-			double xNew7 = 0;
-			double yNew7 = 0;
-			double xNew113 = 0;
-			double yNew113 = 0;
+			double xStart = 0;
+			double yStart = 0;
+			double xJointStart = 0;
+			double yJointStart = 0;
+			double xJointEnd = 0;
+			double yJointEnd = 0;
 			#endregion
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 10 + 1); j++)
+			for (int j = 0; j < pointList.Count / 10 + 1; j++)
 			{
 				try
 				{
@@ -851,33 +849,33 @@ namespace MelsaTor
 					y2 = pointList[10 + j * 10][1];
 					x3 = pointList[11 + j * 10][0];
 					y3 = pointList[11 + j * 10][1];
-					xNew7 = (4 * x2 + x1) / 5;
-					yNew7 = (4 * y2 + y1) / 5;
+					xJointStart = (4 * x2 + x1) / 5;
+					yJointStart = (4 * y2 + y1) / 5;
 
-					xNew113 = (4 * x2 + x3) / 5;
-					yNew113 = (4 * y2 + y3) / 5;
+					xJointEnd = (4 * x2 + x3) / 5;
+					yJointEnd = (4 * y2 + y3) / 5;
 
 					// The first control point is pulled a fifth of the way toward the next one.
-					// xNew7 and xNew113 lie a fifth of the way from point 10 toward points 9 and
+					// xJointStart and xJointEnd lie a fifth of the way from point 10 toward points 9 and
 					// 11. This makes the 11-point curve and the short 3-point joint curve meet
 					// with matching direction.
-					x4 = (4 * pointList[j * 10][0] + pointList[1 + j * 10][0]) / 5;
-					y4 = (4 * pointList[j * 10][1] + pointList[1 + j * 10][1]) / 5;
+					xStart = (4 * pointList[j * 10][0] + pointList[1 + j * 10][0]) / 5;
+					yStart = (4 * pointList[j * 10][1] + pointList[1 + j * 10][1]) / 5;
 
-					list.Add(new double[] { x4, y4 });
+					list.Add(new double[] { xStart, yStart });
 					for (int i = 1; i < 10; i++)
 					{
 						x = pointList[i + j * 10][0];
 						y = pointList[i + j * 10][1];
 						list.Add(new double[] { x, y });
 					}
-					list.Add(new double[] { xNew7, yNew7 });
+					list.Add(new double[] { xJointStart, yJointStart });
 					Bezier2D(list, 13);
 					list.Clear();
 
-					list.Add(new double[] { xNew7, yNew7 });
+					list.Add(new double[] { xJointStart, yJointStart });
 					list.Add(new double[] { x2, y2 });
-					list.Add(new double[] { xNew113, yNew113 });
+					list.Add(new double[] { xJointEnd, yJointEnd });
 					Bezier2D(list, 2);
 					list.Clear();
 					#endregion
@@ -887,7 +885,7 @@ namespace MelsaTor
 					// Near the end, the indices run out and an exception jumps here before the list
 					// is filled. The points left from the last joint on are then drawn with t samples.
 					for (int i = j * 10; i < pointList.Count; i++)
-						list.Add(i == j * 10 && j > 0 ? new double[] { xNew113, yNew113 } : new double[] { pointList[i][0], pointList[i][1] });
+						list.Add(i == j * 10 && j > 0 ? new double[] { xJointEnd, yJointEnd } : new double[] { pointList[i][0], pointList[i][1] });
 					Bezier2D(list, t);
 					list.Clear();
 				}
@@ -905,7 +903,7 @@ namespace MelsaTor
 			List<double[]> list = new List<double[]>();
 			double x = 0;
 			double y = 0;
-			for (int j = 0; j < Convert.ToInt32(pointList.Count / 2 + 1); j++)
+			for (int j = 0; j < pointList.Count / 2 + 1; j++)
 			{
 				try
 				{
@@ -989,19 +987,16 @@ namespace MelsaTor
 
 		private static double Ni(int n, int i)
 		{
-			double res;
 			double a1 = factorial(n);
 			double a2 = factorial(i);
 			double a3 = factorial(n - i);
 			// Binomial coefficient n! / (i! (n - i)!). For example Ni(3, 1) = 6 / (1 * 2) = 3.
-			res = a1 / (a2 * a3);
-			return res;
+			return a1 / (a2 * a3);
 		}
 
 		private static double Bernstein(int n, int i, double t)
 		{
 
-			double basis;
 			double ti;
 			double tni;
 
@@ -1018,8 +1013,7 @@ namespace MelsaTor
 				tni = System.Math.Pow((1 - t), (n - i));
 
 			//Bernstein basis
-			basis = Ni(n, i) * ti * tni;
-			return basis;
+			return Ni(n, i) * ti * tni;
 		}
 
 		public static void Bezier2D(List<double[]> b, int cpts)
@@ -1115,12 +1109,10 @@ namespace MelsaTor
 
 		private static int MetersToPixels(double meters, int resolution, int scale)
 		{
-			int pixels = 0;
 			// Converts ground metres to pixels through map scale and dpi: metres / (scale / 100)
 			// gives centimetres on paper, / 2.54 gives inches, and * resolution gives pixels. For
 			// example 1000 m at scale 10000 and 300 dpi is 1000 / 100 / 2.54 * 300 ≈ 1181 px.
-			pixels = Convert.ToInt32((meters / (scale / 100.0) / 2.54) * resolution);
-			return pixels;
+			return Convert.ToInt32((meters / (scale / 100.0) / 2.54) * resolution);
 		}
 
 		public static void ExportToJPG(string fullpath)
@@ -1160,7 +1152,7 @@ namespace MelsaTor
 			DialogResult result = folderBrowserDialog1.ShowDialog();
 			if (result == DialogResult.OK)
 			{
-				return Convert.ToString(folderBrowserDialog1.SelectedPath);
+				return folderBrowserDialog1.SelectedPath;
 			}
 			else
 				return "";
@@ -1207,22 +1199,22 @@ namespace MelsaTor
 			List<double[]> list = new List<double[]>();
 			double dx = 0;
 			double dy = 0;
-			double hl = 0;
+			double height = 0;
 			for (int i = 0; i < intArray.GetLength(0); i++)
 			{
 				dx = intArray[i, 0];
 				dy = intArray[i, 1];
-				hl = 0;
+				height = 0;
 				for (int j = 0; j < myArray.GetLength(0); j++)
 				{
-					// Same cell lookup as for profile samples, except hl is reset to 0 for each
+					// Same cell lookup as for profile samples, except height is reset to 0 for each
 					// point, so points off the grid get height 0.
 					if (dx - myArray[j, 0] < cellsize && dx - myArray[j, 0] >= 0 && dy - myArray[j, 1] < cellsize && dy - myArray[j, 1] >= 0)
 					{
-						hl = myArray[j, 2] * exagg;
+						height = myArray[j, 2] * exagg;
 					}
 				}
-				list.Add(new double[] { dx, dy, hl });
+				list.Add(new double[] { dx, dy, height });
 			}
 			if (txtYes)
 			{
