@@ -201,11 +201,11 @@ namespace MelsaTor
                     point = new ESRI.ArcGIS.Geometry.Point();
                     point.X = coordsList[i][0];
                     point.Y = coordsList[i][1];
-                    object a = attsList[i];
+                    object value = attsList[i];
 
                     pFeature = outTopoPointFC.CreateFeature();
                     pFeature.Shape = point;
-                    pFeature.set_Value(idx, a);
+                    pFeature.set_Value(idx, value);
                     pFeature.Store();
                 }
             }
@@ -415,12 +415,11 @@ namespace MelsaTor
                         if (outIntPointsFC.Fields.get_Field(j).Type != esriFieldType.esriFieldTypeGeometry && outIntPointsFC.Fields.get_Field(j).Type != esriFieldType.esriFieldTypeOID && outIntPointsFC.Fields.get_Field(j).Name != "Id")
                         {
                             string fieldName = outIntPointsFC.Fields.get_Field(j).Name;
-                            int fCount = flayerIntMap.FeatureClass.FindField(fieldName);
+                            int fieldIdx = flayerIntMap.FeatureClass.FindField(fieldName);
                             // The source feature is fetched again for each copied field; the field
                             // is found by name, so fields that exist only in the output would give
                             // index -1.
-                            object a = flayerIntMap.FeatureClass.GetFeature(outIntFIDList[i]).get_Value(fCount);
-                            pFeatOIntMap.set_Value(j, a);
+                            pFeatOIntMap.set_Value(j, flayerIntMap.FeatureClass.GetFeature(outIntFIDList[i]).get_Value(fieldIdx));
                             pFeatOIntMap.Store();
                         }
                     }
@@ -486,7 +485,7 @@ namespace MelsaTor
             IRasterLayer raslayerDMR = rasterLayer as IRasterLayer;                 // transform to RasterLayer mode
             IRaster2 raster2 = raslayerDMR.Raster as IRaster2;                      // transform to Raster mode
             IRasterProps rastProp = raster2 as IRasterProps;
-            IPnt pntr = rastProp.MeanCellSize();
+            IPnt cellSize = rastProp.MeanCellSize();
 
 
             ESRI.ArcGIS.Carto.ILayer layerInt = CSBasicClass.GetLayerByName2(intersectLayerName, map);          // gets the layer with intersections
@@ -500,21 +499,21 @@ namespace MelsaTor
 
             IFeatureLayer flayerIntMap = layerInt as IFeatureLayer;
             double Az = 0;
-            double AzBezirk = 0;
+            double bearing = 0;
             IPointCollection outLinePointCol = new PolylineClass();
             IPoint CSPoint = new ESRI.ArcGIS.Geometry.PointClass();
 
             List<Point> outIntPointsList = new List<ESRI.ArcGIS.Geometry.Point>();
             List<int> outIntFIDList = new List<int>();
 
-            object check = null;
+            object pixelValue = null;
 
             IFeatureCursor pIntersectionCursor = null;
             IFeature pIntersectionFeature = null;
             IPoint pIntersectionPoint = null;
 
             double lenCS = 0;
-            double Y = 0;
+            double coveredLength = 0;
 
             //Loop trough segments
             for (int i = 0; i < nSegments; i++)
@@ -526,10 +525,10 @@ namespace MelsaTor
                 // angles here are slightly off from exact; the same constant is used in the later
                 // trig calls.
                 Az = CSBasicClass.Get_Azimuth(line) * 180 / 3.1415;                                          // azimuth of the segment
-                AzBezirk = CSBasicClass.GetBearing(Az);
+                bearing = CSBasicClass.GetBearing(Az);
 
                 // A bearing of -1 signals that GetBearing failed.
-                if (AzBezirk == -1)
+                if (bearing == -1)
                 {
                     MessageBox.Show("Error in CSBasicClass.GetBearing.");
                     return;
@@ -540,10 +539,10 @@ namespace MelsaTor
                 //get the exact first coordinates of to be processed part of the raster parallel to the segment, together with to be "skipped" part of the raster
                 double fPX = segment.FromPoint.X;       // variable that keeps changing values of X coordinates of the beginning of the "usable" part of the raster parallel to the segment
                 double fPY = segment.FromPoint.Y;       // variable that keeps changing values of Y coordinates of the beginning of the "usable" part of the raster parallel to the segment
-                MoveFromPoint(segment, raster2, AzBezirk, ref fPX, ref fPY, out skippedLength);
+                MoveFromPoint(segment, raster2, bearing, ref fPX, ref fPY, out skippedLength);
                 // The second call starts again from segment.FromPoint and overwrites fPX, fPY and
                 // skippedLength, so its result is what the first call gives.
-                MoveFromPoint(segment, raster2, AzBezirk, ref fPX, ref fPY, out skippedLength);
+                MoveFromPoint(segment, raster2, bearing, ref fPX, ref fPY, out skippedLength);
                 // MoveFromPoint stops once its step count passes the segment length, so a larger
                 // count means no defined cell lay on the segment and the whole tool stops.
                 if (skippedLength > segment.Length)
@@ -554,8 +553,8 @@ namespace MelsaTor
 
                 // Captured before the steep swap, so they stay map coordinates and the
                 // intersection offsets below are measured from here.
-                double cont = fPX;                                                              // X coordinate where sampling of the segment begins
-                double contY = fPY;                                                             // Y coordinate where sampling of the segment begins
+                double startX = fPX;                                                              // X coordinate where sampling of the segment begins
+                double startY = fPY;                                                             // Y coordinate where sampling of the segment begins
 
 
                 double tPX = segment.ToPoint.X;
@@ -595,8 +594,8 @@ namespace MelsaTor
 
                 // Steps are whole cell sizes signed toward the ToPoint; after a swap fPY/tPY hold
                 // the original X values, yet stepY still uses the cell Y size.
-                double stepY = Step(fPY, tPY) * pntr.Y;
-                double stepX = Step(fPX, tPX) * pntr.X;
+                double stepY = Step(fPY, tPY) * cellSize.Y;
+                double stepX = Step(fPX, tPX) * cellSize.X;
 
                 lenCS = 0;
 
@@ -609,10 +608,10 @@ namespace MelsaTor
 
                         // In the steep case x and y hold swapped coordinates, so they are passed
                         // back in map order (y as X, x as Y).
-                        check = CSBasicClass.GetPixelValue(raster2, y, x);
+                        pixelValue = CSBasicClass.GetPixelValue(raster2, y, x);
                         // A zero pixel value is treated as no data: the Bresenham state still
                         // advances, but no profile vertex is added and lenCS is not increased.
-                        if (Convert.ToDouble(check) == 0)
+                        if (Convert.ToDouble(pixelValue) == 0)
                         {
                             x = x + stepX;
 
@@ -627,23 +626,23 @@ namespace MelsaTor
                             }
                             continue;
                         }
-                        // Profile X is the distance already covered by earlier segments (Y) plus
+                        // Profile X is the distance already covered by earlier segments (coveredLength) plus
                         // sampled steps times the cell size projected onto the segment direction;
                         // with a cell of 10 and bearing 60 degrees, step 3 gives 30 / cos(60) =
                         // 60.
-                        CSPoint.X = Y + lenCS * pntr.Y / Math.Cos(AzBezirk * 3.1415 / 180);
+                        CSPoint.X = coveredLength + lenCS * cellSize.Y / Math.Cos(bearing * 3.1415 / 180);
                         // Profile Y is the elevation scaled by exag + 1, so an exag of 0 keeps the
                         // true elevation; this differs from NCreateProfile, which multiplies by
                         // exag alone.
-                        CSPoint.Y = Convert.ToDouble(check) * (exag + 1);
+                        CSPoint.Y = Convert.ToDouble(pixelValue) * (exag + 1);
 
                         outLinePointCol.AddPoint(CSPoint);
                         lenCS++;
                     }
                     else
                     {
-                        check = CSBasicClass.GetPixelValue(raster2, x, y);
-                        if (Convert.ToDouble(check) == 0)
+                        pixelValue = CSBasicClass.GetPixelValue(raster2, x, y);
+                        if (Convert.ToDouble(pixelValue) == 0)
                         {
                             x = x + stepX;
 
@@ -661,8 +660,8 @@ namespace MelsaTor
                         // In the flat case the step is projected with sin of the bearing; with a
                         // cell of 10 and bearing 30 degrees, each step adds 10 / 0.5 = 20 along
                         // the profile.
-                        CSPoint.X = Y + lenCS * pntr.X / Math.Sin(AzBezirk * 3.1415 / 180);
-                        CSPoint.Y = Convert.ToDouble(check) * (exag + 1);
+                        CSPoint.X = coveredLength + lenCS * cellSize.X / Math.Sin(bearing * 3.1415 / 180);
+                        CSPoint.Y = Convert.ToDouble(pixelValue) * (exag + 1);
                         outLinePointCol.AddPoint(CSPoint);
                         lenCS++;
                     }
@@ -705,12 +704,12 @@ namespace MelsaTor
                             }
                             // The distance along the profile is the point's distance from the
                             // sampling start, so a north-south segment (bearing 0) works too.
-                            double deltaX = Math.Abs(pIntersectionPoint.X - cont);
-                            double deltaY = Math.Sqrt(deltaX * deltaX + Math.Pow(pIntersectionPoint.Y - contY, 2));
-                            Point topoIntPoints = new Point();
-                            topoIntPoints.X = Y + deltaY;
-                            topoIntPoints.Y = Convert.ToDouble(CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y)) * (exag + 1);
-                            outIntPointsList.Add(topoIntPoints);
+                            double deltaX = Math.Abs(pIntersectionPoint.X - startX);
+                            double distance = Math.Sqrt(deltaX * deltaX + Math.Pow(pIntersectionPoint.Y - startY, 2));
+                            Point topoIntPoint = new Point();
+                            topoIntPoint.X = coveredLength + distance;
+                            topoIntPoint.Y = Convert.ToDouble(CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y)) * (exag + 1);
+                            outIntPointsList.Add(topoIntPoint);
                             outIntFIDList.Add(pIntersectionFeature.OID);
                         }
                     }
@@ -721,7 +720,7 @@ namespace MelsaTor
                 }
                 // Adds this segment's length, minus the no-data part skipped at its start, to the
                 // running offset, so the next segment's profile starts where this one ends.
-                Y = Y + segment.Length - skippedLength;
+                coveredLength = coveredLength + segment.Length - skippedLength;
             }//END of LOOP trough segments
             
 
@@ -748,26 +747,26 @@ namespace MelsaTor
 
         /// <summary>
         /// Walks from the segment start in unit steps along the bearing until a non-zero pixel is
-        /// found; w returns the number of steps, which the caller treats as the skipped length.
+        /// found; stepCount returns the number of steps, which the caller treats as the skipped length.
         /// </summary>
-        private static void MoveFromPoint(ISegment segment, IRaster2 raster2, double alfa, ref double fPX, ref double fPY, out int w)
+        private static void MoveFromPoint(ISegment segment, IRaster2 raster2, double bearing, ref double fPX, ref double fPY, out int stepCount)
         {
             try
             {
-                object check = CSBasicClass.GetPixelValue(raster2, segment.FromPoint.X, segment.FromPoint.Y);
-                w = 0;
-                while (Convert.ToDouble(check) == 0)
+                object pixelValue = CSBasicClass.GetPixelValue(raster2, segment.FromPoint.X, segment.FromPoint.Y);
+                stepCount = 0;
+                while (Convert.ToDouble(pixelValue) == 0)
                 {
-                    w = w + 1;
+                    stepCount = stepCount + 1;
                     // The sign of the ToPoint offset sets the direction, and sin/cos of the
-                    // bearing alfa split each unit step into X and Y; with alfa 90, one step moves
+                    // bearing split each unit step into X and Y; with bearing 90, one step moves
                     // +1 in X and 0 in Y.
-                    fPX = segment.FromPoint.X + w * Math.Sign(segment.ToPoint.X - segment.FromPoint.X) * Math.Sin(alfa * 3.1415 / 180);
-                    fPY = segment.FromPoint.Y + w * Math.Sign(segment.ToPoint.Y - segment.FromPoint.Y) * Math.Cos(alfa * 3.1415 / 180);
-                    check = CSBasicClass.GetPixelValue(raster2, fPX, fPY);
+                    fPX = segment.FromPoint.X + stepCount * Math.Sign(segment.ToPoint.X - segment.FromPoint.X) * Math.Sin(bearing * 3.1415 / 180);
+                    fPY = segment.FromPoint.Y + stepCount * Math.Sign(segment.ToPoint.Y - segment.FromPoint.Y) * Math.Cos(bearing * 3.1415 / 180);
+                    pixelValue = CSBasicClass.GetPixelValue(raster2, fPX, fPY);
                     // Gives up once the step count exceeds the segment length, so a segment over
                     // no data does not loop forever; fPX/fPY are then left past the data.
-                    if (w > segment.Length) return;
+                    if (stepCount > segment.Length) return;
                 }
             }
             catch (Exception e)
@@ -840,7 +839,7 @@ namespace MelsaTor
 
             IRaster2 raster2 = CSBasicClass.GetRaster(dmrLayerName, map);//Gets IRaster2 on raster interface by name	
             IRasterProps rastProp = raster2 as IRasterProps;
-            IPnt pntr = rastProp.MeanCellSize();
+            IPnt cellSize = rastProp.MeanCellSize();
             bool cont = true;
 
             // CSFunctions keeps its point lists in static state, so they are cleared before and
@@ -859,9 +858,9 @@ namespace MelsaTor
                 double tX = segment.ToPoint.X;
                 double tY = segment.ToPoint.Y;
                 
-                double zatina = CSFunctions.CSLength(Math.Abs(fX - tX), Math.Abs(fY - tY));
+                double length = CSFunctions.CSLength(Math.Abs(fX - tX), Math.Abs(fY - tY));
                 
-                CreateMapPointsFromRaster(fX, fY, tX, tY,pntr.X , cont, raster2, exag);
+                CreateMapPointsFromRaster(fX, fY, tX, tY,cellSize.X , cont, raster2, exag);
 
                 if (CSFunctions.txtYes)
                 {
@@ -891,8 +890,8 @@ namespace MelsaTor
             }
 
             
-            IWorkspaceFactory pGeodatabaseWorkspaceFactory = CSBasicClass.SHPWorkspaceFactory();
-            IFeatureWorkspace featW = CSBasicClass.FeatureWorkspace(pGeodatabaseWorkspaceFactory, CSBasicClass.GetPathForALayer(flayerCsLine));
+            IWorkspaceFactory shpWorkspaceFactory = CSBasicClass.SHPWorkspaceFactory();
+            IFeatureWorkspace featW = CSBasicClass.FeatureWorkspace(shpWorkspaceFactory, CSBasicClass.GetPathForALayer(flayerCsLine));
             CreateProfileLine(mxdoc, featW, outLineLayerName, CreatePointColLine(CSFunctions.bezierPoints));
             CSFunctions.ClearLists();
         }
@@ -918,7 +917,7 @@ namespace MelsaTor
 
             bool steep = (Math.Abs(deltaY) > Math.Abs(deltaX));
 
-            object check = null;
+            object pixelValue = null;
             if (steep)
             {
                 // On a steep segment Y advances one cell per step and X advances in proportion;
@@ -949,10 +948,10 @@ namespace MelsaTor
 
                 // Multiplying both sides by the step sign lets one <= test stop the walk whichever
                 // way Y runs; with fY 100, tY 50 it compares -pY <= -50.
-                while (pY * OAFunctions.Step(fY, tY) <= tY * OAFunctions.Step(fY, tY))                          // ("check" holds value of a RASTER CELL)                                
+                while (pY * OAFunctions.Step(fY, tY) <= tY * OAFunctions.Step(fY, tY))                          // ("pixelValue" holds value of a RASTER CELL)                                
                 {
-                    check = CSBasicClass.GetPixelValue(raster2, pX, pY);
-                    if (Convert.ToDouble(check) == 0)
+                    pixelValue = CSBasicClass.GetPixelValue(raster2, pX, pY);
+                    if (Convert.ToDouble(pixelValue) == 0)
                     {
                         // Coordinates are rounded to 3 decimals after each step so that repeated
                         // floating-point addition does not drift past the end comparison.
@@ -961,7 +960,7 @@ namespace MelsaTor
                         i++;
                         continue;
                     }
-                    pZ = Convert.ToDouble(check) * exag;
+                    pZ = Convert.ToDouble(pixelValue) * exag;
                     CSFunctions.mapPoints.Add(new double[] { pX, pY, pZ });
                     pY = Math.Round(pY + CSFunctions.stepY, 3);
                     pX = Math.Round(pX + CSFunctions.stepX, 3);
@@ -972,15 +971,15 @@ namespace MelsaTor
             {
                 while (pX * OAFunctions.Step(fX, tX) <= tX * OAFunctions.Step(fX, tX))
                 {
-                    check = CSBasicClass.GetPixelValue(raster2, pX, pY);
-                    if (Convert.ToDouble(check) == 0)
+                    pixelValue = CSBasicClass.GetPixelValue(raster2, pX, pY);
+                    if (Convert.ToDouble(pixelValue) == 0)
                     {
                         pY = Math.Round(pY + CSFunctions.stepY, 3);
                         pX = Math.Round(pX + CSFunctions.stepX, 3);
                         i++;
                         continue;
                     }
-                    pZ = Convert.ToDouble(check) * exag;
+                    pZ = Convert.ToDouble(pixelValue) * exag;
                     CSFunctions.mapPoints.Add(new double[] { pX, pY, pZ });
                     pY = Math.Round(pY + CSFunctions.stepY, 3);
                     pX = Math.Round(pX + CSFunctions.stepX, 3);
@@ -990,12 +989,12 @@ namespace MelsaTor
 
             // The exact ToPoint is added last so each segment ends on its vertex even when the
             // cell steps do not land on it.
-            check = CSBasicClass.GetPixelValue(raster2, tX, tY);
-            if (Convert.ToDouble(check) == 0)
+            pixelValue = CSBasicClass.GetPixelValue(raster2, tX, tY);
+            if (Convert.ToDouble(pixelValue) == 0)
             {
                 return;
             }
-            pZ = Convert.ToDouble(check) * exag;
+            pZ = Convert.ToDouble(pixelValue) * exag;
             CSFunctions.mapPoints.Add(new double[] { tX, tY, pZ });
         }
 
@@ -1138,7 +1137,7 @@ namespace MelsaTor
                 IRasterLayer raslayerDMR = rasterLayer as IRasterLayer;                 // transform to RasterLayer mode
                 IRaster2 raster2 = raslayerDMR.Raster as IRaster2;                      // transform to Raster mode
                 IRasterProps rastProp = raster2 as IRasterProps;
-                IPnt pntr = rastProp.MeanCellSize();
+                IPnt cellSize = rastProp.MeanCellSize();
 
                 ESRI.ArcGIS.Carto.ILayer layerInt = CSBasicClass.GetLayerByName2(intersectLayerName, map);          // gets intersected layer 
                 if (layerInt == null)
@@ -1152,8 +1151,8 @@ namespace MelsaTor
                 bool cont = true;
                 CSFunctions.ClearLists();                                   // clears all static lists that are used inside CSFunctions class
 
-                IWorkspaceFactory pGeodatabaseWorkspaceFactory = CSBasicClass.SHPWorkspaceFactory();
-                IFeatureWorkspace pFeatureWorkspace = CSBasicClass.FeatureWorkspace(pGeodatabaseWorkspaceFactory, CSBasicClass.GetPathForALayer(flayerCsLine));
+                IWorkspaceFactory shpWorkspaceFactory = CSBasicClass.SHPWorkspaceFactory();
+                IFeatureWorkspace pFeatureWorkspace = CSBasicClass.FeatureWorkspace(shpWorkspaceFactory, CSBasicClass.GetPathForALayer(flayerCsLine));
 
                 //create intersections
                 IFeatureClass newFC = CSBasicClass.CreatePointShapefile(pFeatureWorkspace, outLineLayerName + "_CS_points", mxdoc.FocusMap.SpatialReference);
@@ -1306,7 +1305,7 @@ namespace MelsaTor
             IPoint pIntersectionPoint = null;
 
             pIntersectionCursor = CSBasicClass.FeatureCursor(flayerIntMap.FeatureClass, null, false);
-            object check = null;
+            object pixelValue = null;
             List<double[]> mapIntPointsList = new List<double[]>();
             int i = 0;
             while ((pIntersectionFeature = pIntersectionCursor.NextFeature()) != null)
@@ -1318,12 +1317,12 @@ namespace MelsaTor
                        Math.Round(pIntersectionPoint.Y, 3) != Math.Round(segment.ToPoint.Y, 3))
                     {
                         
-                        check = CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y);
-                        if (Convert.ToDouble(check) != 0)
+                        pixelValue = CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y);
+                        if (Convert.ToDouble(pixelValue) != 0)
                         {
                             mapIntPointsList.Add(new double[3] { pIntersectionPoint.X, 
                                                                 pIntersectionPoint.Y,
-                                                                Convert.ToDouble(check) * exag });
+                                                                Convert.ToDouble(pixelValue) * exag });
                         }
                     }
                 }
@@ -1359,7 +1358,7 @@ namespace MelsaTor
                 IPoint pIntersectionPoint = null;
 
                 pIntersectionCursor = CSBasicClass.FeatureCursor(flayerIntMap.FeatureClass, null, false);
-                object check = null;
+                object pixelValue = null;
 
                 int i = 0;
                 while ((pIntersectionFeature = pIntersectionCursor.NextFeature()) != null)
@@ -1371,12 +1370,12 @@ namespace MelsaTor
                            Math.Round(pIntersectionPoint.Y, 3) != Math.Round(segment.ToPoint.Y, 3))
                         {
                             
-                            check = CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y);
-                            if (Convert.ToDouble(check) != 0)
+                            pixelValue = CSBasicClass.GetPixelValue(raster2, pIntersectionPoint.X, pIntersectionPoint.Y);
+                            if (Convert.ToDouble(pixelValue) != 0)
                             {
                                 mapIntPointsList.Add(new double[3] { pIntersectionPoint.X, 
                                                                 pIntersectionPoint.Y,
-                                                                Convert.ToDouble(check) * exag });
+                                                                Convert.ToDouble(pixelValue) * exag });
                                 // A null ID is stored as 0, so each entry in mapIntPointsList
                                 // still has a matching attribute value.
                                 if (pIntersectionFeature.get_Value(flayerIntMap.FeatureClass.FindField(intIdField)) != System.DBNull.Value)
@@ -1482,7 +1481,7 @@ namespace MelsaTor
         {
             List<object[]> csSpatialList = new List<object[]>();
 
-            object check = null;
+            object pixelValue = null;
 
             OAFunctions oc = new OAFunctions();
             // Each step is n map units along bearing segAz, split into X and Y by sin and cos.
@@ -1494,7 +1493,6 @@ namespace MelsaTor
 
             double pZ = 0;
             double outCurrLenX = 0; double outCurrLenY = 0; double outCurrLen = 0;  //length and elevation values in the segment
-            double minLen = 0;
             int i = 0;
 
             PlaneStr planestr = new PlaneStr();
@@ -1503,15 +1501,15 @@ namespace MelsaTor
             while (steep ? pY * OAFunctions.Step(fY, tY) <= tY * OAFunctions.Step(fY, tY)
                          : pX * OAFunctions.Step(fX, tX) <= tX * OAFunctions.Step(fX, tX))
             {
-                check = CSBasicClass.GetPixelValue(raster2, pX, pY);
-                if (Convert.ToDouble(check) == 0)
+                pixelValue = CSBasicClass.GetPixelValue(raster2, pX, pY);
+                if (Convert.ToDouble(pixelValue) == 0)
                 {
                     pY = pY + gY;
                     pX = pX + gX;
                     i++;
                     continue;
                 }
-                pZ = Convert.ToDouble(check) * exag;
+                pZ = Convert.ToDouble(pixelValue) * exag;
 
                 // Averages nearby structural orientations at this sample; a null result means
                 // nothing was found, and no row is added for it.
@@ -1525,7 +1523,6 @@ namespace MelsaTor
                     // restarting at zero on each segment.
                     outCurrLen = Math.Round(outCurrLen + CSFunctions.startLength, 3);
 
-                    minLen = pZ;
                     // The apparent dip is computed from the segment azimuth and the averaged dip
                     // direction and dip.
                     double appD = oc.AppDip(segAz, planestr.dipdir, planestr.dip);
@@ -1533,7 +1530,7 @@ namespace MelsaTor
                                                         Math.Round(pY),
                                                         Math.Round(pZ),
                                                         Math.Round(outCurrLen),
-                                                        Math.Round(minLen),
+                                                        Math.Round(pZ),
                                                         planestr.dipdir,
                                                         planestr.dip,
                                                         appD
