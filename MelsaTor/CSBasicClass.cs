@@ -30,8 +30,7 @@ namespace MelsaTor
 
         public static IMap GetMap(IMxDocument mxdoc)
         {
-            IMap pMap = mxdoc.FocusMap;
-            return pMap;
+            return mxdoc.FocusMap;
         }
 
         /// <summary>
@@ -46,10 +45,7 @@ namespace MelsaTor
             try
             {
                 IMaps maps = mxdoc.Maps;
-                IMap pMap = new MapClass();
-                // The MapClass made above is replaced; the map from Create is the one placed in
-                // the document.
-                pMap = maps.Create();//creates map in mxdoc
+                IMap pMap = maps.Create();//creates map in mxdoc
                 pMap.Name = name;
                 return pMap;
             }
@@ -74,12 +70,10 @@ namespace MelsaTor
                 IMapFrame newMapFrame = new MapFrameClass();
                 newMapFrame.Map = pMap;
                 IElement mapFrameElement = newMapFrame as IElement;
-                // This cast is overwritten straight away; only the new envelope is used.
-                IEnvelope env = mapFrameElement as IEnvelope;
-                env = new EnvelopeClass();
+                IEnvelope env = new EnvelopeClass();
                 // DFSize must hold at least 4 values in page units: minx, miny, maxx, maxy.
                 env.PutCoords(DFSize[0], DFSize[1], DFSize[2], DFSize[3]);
-                mapFrameElement.Geometry = env as IGeometry;
+                mapFrameElement.Geometry = env;
                 IGraphicsContainer graphicCont = mxdoc.PageLayout as IGraphicsContainer;
                 // Index 0 puts the frame as the first element in the container.
                 graphicCont.AddElement(mapFrameElement, 0);
@@ -129,11 +123,10 @@ namespace MelsaTor
             try
             {
                 // The background is set on the layout's frame of pMap, the one AddDataFrame added.
-                IMapFrame newMapFrame = (mxdoc.PageLayout as IGraphicsContainer).FindFrame(pMap) as IMapFrame;
-                ISymbolBackground symbolBG = newMapFrame.Background as ISymbolBackground;
-                symbolBG = new SymbolBackgroundClass();
-                symbolBG.FillSymbol = (IFillSymbol)sFS;
-                newMapFrame.Background = symbolBG as IBackground;
+                IMapFrame mapFrame = (mxdoc.PageLayout as IGraphicsContainer).FindFrame(pMap) as IMapFrame;
+                ISymbolBackground symbolBG = new SymbolBackgroundClass();
+                symbolBG.FillSymbol = sFS;
+                mapFrame.Background = symbolBG as IBackground;
                 mxdoc.UpdateContents();
                 Refresh(mxdoc);
             }
@@ -166,7 +159,7 @@ namespace MelsaTor
         public static ISimpleMarkerSymbol SimMarkerSymbol(IRgbColor color, double size)
         {
             ISimpleMarkerSymbol asms = new SimpleMarkerSymbolClass();
-            asms.Color = color as IColor;
+            asms.Color = color;
             asms.Size = size;
             return asms;
         }
@@ -185,7 +178,7 @@ namespace MelsaTor
             ICharacterMarkerSymbol acms = new CharacterMarkerSymbolClass();
             try
             {
-                acms.Color = color as IColor;
+                acms.Color = color;
                 acms.Size = size;
                 acms.CharacterIndex = chIndex;
                 acms.Angle = angle;
@@ -226,8 +219,8 @@ namespace MelsaTor
             ISimpleFillSymbol fill = new SimpleFillSymbolClass();
             try
             {
-                fill.Color = color as IColor;
-                fill.Outline = outLine as ILineSymbol;
+                fill.Color = color;
+                fill.Outline = outLine;
             }
             catch (Exception ex)
             {
@@ -247,7 +240,7 @@ namespace MelsaTor
             ISimpleLineSymbol outLine = new SimpleLineSymbolClass();
             try
             {
-                outLine.Color = color as IColor;
+                outLine.Color = color;
                 outLine.Width = width;
             }
             catch (Exception ex)
@@ -294,7 +287,7 @@ namespace MelsaTor
                 IFeatureLayer l = new FeatureLayerClass();
                 l.FeatureClass = fC;
                 l.Name = layerName;
-                mxDoc.FocusMap.AddLayer(l as ILayer);
+                mxDoc.FocusMap.AddLayer(l);
                 Refresh(mxDoc);
             }
             catch (Exception ex)
@@ -722,9 +715,7 @@ namespace MelsaTor
 
             IFeature feat = GetSelectedFeature(selSet);
             IArea area = feat.Shape as IArea;
-            double feat_area = area.Area;
-
-            return feat_area;
+            return area.Area;
         }
 
         /// <summary>
@@ -788,8 +779,8 @@ namespace MelsaTor
             int selSetCount = SelFeatCount(selSet);
 
             //iterate and union all geometries
-            selSet.Search(null, false, out ICursor pointSelectCursor);
-            IFeatureCursor fCurUnion = pointSelectCursor as IFeatureCursor;
+            selSet.Search(null, false, out ICursor selCursor);
+            IFeatureCursor fCurUnion = selCursor as IFeatureCursor;
 
             IGeometryCollection gc = unionGeom as IGeometryCollection;
             IFeature ft = null;
@@ -904,9 +895,7 @@ namespace MelsaTor
         /// <returns></returns>
         public static int SelFeatCount(ISelectionSet selset)
         {
-            int selCount = 0;
-            selCount = selset.Count;
-            return selCount;
+            return selset.Count;
         }
 
         /// <summary>
@@ -926,11 +915,7 @@ namespace MelsaTor
             sFilter.SpatialRel = spatialRelation;
             sFilter.WhereClause = whereClause;
 
-            IQueryFilter queryFilter = new QueryFilterClass();
-            queryFilter = sFilter;
-
-            IFeatureCursor fCursor = featureClass.Search(queryFilter, false);
-            return fCursor;
+            return featureClass.Search(sFilter, false);
         }
 
         /// <summary>
@@ -982,9 +967,7 @@ namespace MelsaTor
             }
 
             IRasterLayer rl = l as IRasterLayer;
-            IRaster2 dmr = rl.Raster as IRaster2;
-
-            return dmr;
+            return rl.Raster as IRaster2;
         }
         #endregion
 
@@ -1382,12 +1365,10 @@ namespace MelsaTor
                     sFilter.SpatialRel = spatialRelation;
                     sFilter.WhereClause = whereClause;
 
-                    IQueryFilter queryFilter = new QueryFilterClass();
-                    queryFilter = sFilter;
                     // The AND keeps only features that are both already selected and matched by
                     // the filter. With two selected features and one of them inside the area, one
                     // remains.
-                    fSel.SelectFeatures(queryFilter, esriSelectionResultEnum.esriSelectionResultAnd, false);
+                    fSel.SelectFeatures(sFilter, esriSelectionResultEnum.esriSelectionResultAnd, false);
                 }
 
                 selSet = fSel.SelectionSet;
@@ -1408,9 +1389,7 @@ namespace MelsaTor
                 // The rec flag is passed through, so with true the returned cursor reuses one
                 // feature object; callers must copy values before the next NextFeature call.
                 selSet.Search(null, rec, out ICursor cur); //returns cursor with all the selected features
-                IFeatureCursor fCursor = cur as IFeatureCursor;
-
-                return fCursor;
+                return cur as IFeatureCursor;
             }
             catch (Exception ex)
             {
@@ -1434,7 +1413,6 @@ namespace MelsaTor
                     sFilter.SpatialRel = spatialRelation;
                     sFilter.WhereClause = whereClause;
 
-                    queryFilter = new QueryFilterClass();
                     queryFilter = sFilter;
                 }
 
@@ -1464,9 +1442,7 @@ namespace MelsaTor
 
                 //the counting exhausted the cursor, get a fresh one
                 selSet.Search(queryFilter, true, out cur);
-                fCursor = cur as IFeatureCursor;
-
-                return fCursor;
+                return cur as IFeatureCursor;
             }
             catch (Exception ex)
             {
@@ -1631,15 +1607,13 @@ namespace MelsaTor
         {
             try
             {
-                IEnvelope searchEnvelope = null;
                 IEnumGeometry enumGeometry = new EnumFeatureGeometryClass();
                 IEnumGeometryBind enumGeomBind = enumGeometry as IEnumGeometryBind;
                 enumGeomBind.BindGeometrySource(null, selset);
 
-                IGeometryFactory geomFactory = new GeometryEnvironmentClass() as IGeometryFactory;
+                IGeometryFactory geomFactory = new GeometryEnvironmentClass();
                 IGeometry geometry = geomFactory.CreateGeometryFromEnumerator(enumGeometry);
-                searchEnvelope = geometry.Envelope;
-                return searchEnvelope;
+                return geometry.Envelope;
             }
             catch (Exception ex)
             {
@@ -1717,11 +1691,11 @@ namespace MelsaTor
                 IDataset pDS = standInputTable as IDataset;
 
                 IName pInputTableName = pDS.FullName;
-                IXYEvent2FieldsProperties pXYEvent2FieldsProps = new XYEvent2FieldsPropertiesClass() as IXYEvent2FieldsProperties;
+                IXYEvent2FieldsProperties pXYEvent2FieldsProps = new XYEvent2FieldsPropertiesClass();
                 pXYEvent2FieldsProps.XFieldName = xFieldName;
                 pXYEvent2FieldsProps.YFieldName = yFieldName;
 
-                IXYEventSourceName pXYEvtSrcName = new XYEventSourceNameClass() as IXYEventSourceName;
+                IXYEventSourceName pXYEvtSrcName = new XYEventSourceNameClass();
                 pXYEvtSrcName.EventProperties = pXYEvent2FieldsProps as IXYEventProperties;
                 // Without a spatial reference the event points would have none; the focus map's
                 // reference is used, so x and y must be in that system.
@@ -1763,11 +1737,11 @@ namespace MelsaTor
                 IDataset pDS = table as IDataset;
 
                 IName pInputTableName = pDS.FullName;
-                IXYEvent2FieldsProperties pXYEvent2FieldsProps = new XYEvent2FieldsPropertiesClass() as IXYEvent2FieldsProperties;
+                IXYEvent2FieldsProperties pXYEvent2FieldsProps = new XYEvent2FieldsPropertiesClass();
                 pXYEvent2FieldsProps.XFieldName = xFieldName;
                 pXYEvent2FieldsProps.YFieldName = yFieldName;
 
-                IXYEventSourceName pXYEvtSrcName = new XYEventSourceNameClass() as IXYEventSourceName;
+                IXYEventSourceName pXYEvtSrcName = new XYEventSourceNameClass();
                 pXYEvtSrcName.EventProperties = pXYEvent2FieldsProps as IXYEventProperties;
                 pXYEvtSrcName.SpatialReference = mxdoc.FocusMap.SpatialReference; // required - applies it for the table
                 pXYEvtSrcName.EventTableName = pInputTableName;
@@ -2092,10 +2066,10 @@ namespace MelsaTor
                 }
                 IGeometryDef _geometryDef = _field.GeometryDef;
 
-                IFeatureClassName _outputFeatureClassName = new FeatureClassNameClass() as IFeatureClassName;
+                IFeatureClassName _outputFeatureClassName = new FeatureClassNameClass();
                 IDatasetName _outputDatasetName = _outputFeatureClassName as IDatasetName;
                 _outputDatasetName.Name = outputname;
-                IWorkspaceName _workspaceName = new WorkspaceNameClass() as IWorkspaceName;
+                IWorkspaceName _workspaceName = new WorkspaceNameClass();
                 _workspaceName.PathName = path;
                 // The ProgID fixes the output format to shapefile whatever the input source is.
                 _workspaceName.WorkspaceFactoryProgID = "esriDataSourcesFile.ShapefileWorkspaceFactory";
@@ -2141,7 +2115,7 @@ namespace MelsaTor
             if (result == DialogResult.OK)
             {
                 // An empty string means the dialog was cancelled.
-                return Convert.ToString(openFileDialog.FileName);
+                return openFileDialog.FileName;
             }
 
             return "";
@@ -2157,22 +2131,22 @@ namespace MelsaTor
         /// <returns></returns>
         public static List<object[]> ListOfXYOrientations(IFeatureCursor fCur, int idxDD, int idxD)
         {
-            IFeature fClass = null;
+            IFeature feat = null;
             IPoint point = null;
             List<object[]> lst = new List<object[]>();
             int index = 0;
 
-            while ((fClass = fCur.NextFeature()) != null)
+            while ((feat = fCur.NextFeature()) != null)
             {
-                point = (fClass.Shape as Point);
+                point = (feat.Shape as Point);
 
                 // Features with either attribute null are skipped without being counted, so the
                 // list can be shorter than the cursor.
-                if (fClass.get_Value(idxDD) != System.DBNull.Value && fClass.get_Value(idxD) != System.DBNull.Value)
+                if (feat.get_Value(idxDD) != System.DBNull.Value && feat.get_Value(idxD) != System.DBNull.Value)
                 {
                     // The shape is cast to the Point class; a feature that isn't a point fails
                     // here on point.X, because a null point gives a NullReferenceException.
-                    lst.Add(new object[] { point.X, point.Y, Convert.ToDouble(fClass.get_Value(idxDD)), Convert.ToDouble(fClass.get_Value(idxD)) });
+                    lst.Add(new object[] { point.X, point.Y, Convert.ToDouble(feat.get_Value(idxDD)), Convert.ToDouble(feat.get_Value(idxD)) });
                     index++;
                 }
             }
@@ -2192,12 +2166,12 @@ namespace MelsaTor
             //points on the perimeter - they get 0 z propably due to round offs, they are thus ommited
             List<Point> lst = new List<Point>();
             int outOfDMR = 0;
-            IFeature fClass = null;
+            IFeature feat = null;
             Point p = null;
 
-            while ((fClass = fCur.NextFeature()) != null)
+            while ((feat = fCur.NextFeature()) != null)
             {
-                p = fClass.Shape as Point;
+                p = feat.Shape as Point;
 
                 //get raster value | since there are problems with raster iteration - direct access
                 p.Z = Convert.ToDouble(GetPixelValue(dmr, p.X, p.Y));
@@ -2229,15 +2203,15 @@ namespace MelsaTor
         /// <returns></returns>
         public static List<object[]> ListOfXYZPointsAndAtts(IFeatureCursor fCur, int idx1, int idx2, IRaster2 dmr, out int outOfDmr)
         {
-            IFeature fClass = null;
+            IFeature feat = null;
             IPoint point = null;
             List<object[]> lst = new List<object[]>();
             int outOfDMR = 0;
             int index = 0;
 
-            while ((fClass = fCur.NextFeature()) != null)
+            while ((feat = fCur.NextFeature()) != null)
             {
-                point = fClass.Shape as Point;
+                point = feat.Shape as Point;
 
                 //get raster value | direct access due to bad functional loops
                 point.Z = Convert.ToDouble(GetPixelValue(dmr, point.X, point.Y));
@@ -2248,27 +2222,27 @@ namespace MelsaTor
                     //based on indexes available------------
                     if (idx1 > 0 && idx2 > 0)
                     {
-                        if (fClass.get_Value(idx1) != System.DBNull.Value && fClass.get_Value(idx2) != System.DBNull.Value)
+                        if (feat.get_Value(idx1) != System.DBNull.Value && feat.get_Value(idx2) != System.DBNull.Value)
                         {
                             // Attributes are stored as raw field values, not converted, unlike
                             // ListOfXYOrientations.
-                            lst.Add(new object[] { point.X, point.Y, point.Z, fClass.get_Value(idx1), fClass.get_Value(idx2) });
+                            lst.Add(new object[] { point.X, point.Y, point.Z, feat.get_Value(idx1), feat.get_Value(idx2) });
                             index++;
                         }
                     }
                     else if (idx1 > 0 && idx2 <= 0)
                     {
-                        if (fClass.get_Value(idx1) != System.DBNull.Value)
+                        if (feat.get_Value(idx1) != System.DBNull.Value)
                         {
-                            lst.Add(new object[] { point.X, point.Y, point.Z, fClass.get_Value(idx1), 999999 });
+                            lst.Add(new object[] { point.X, point.Y, point.Z, feat.get_Value(idx1), 999999 });
                             index++;
                         }
                     }
                     else if (idx1 <= 0 && idx2 > 0)
                     {
-                        if (fClass.get_Value(idx2) != System.DBNull.Value)
+                        if (feat.get_Value(idx2) != System.DBNull.Value)
                         {
-                            lst.Add(new object[] { point.X, point.Y, point.Z, 999999, fClass.get_Value(idx2) });
+                            lst.Add(new object[] { point.X, point.Y, point.Z, 999999, feat.get_Value(idx2) });
                             index++;
                         }
                     }
