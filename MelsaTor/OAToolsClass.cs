@@ -55,12 +55,12 @@ namespace MelsaTor
         public static List<int> DFSize = new List<int>() { 0, 0, 5, 5 };
 
         //arrays for azimuth bins
-        private static double[] v = new double[18];
+        private static double[] binWeights = new double[18];
         /// <summary>
-        /// v holds the summed weight per 10-degree bin and b holds the raw count. Both have 18 bins
-        /// covering 0..180 degrees, because azimuths are treated as axial.
+        /// binWeights holds the summed weight per 10-degree bin and binCounts holds the raw count.
+        /// Both have 18 bins covering 0..180 degrees, because azimuths are treated as axial.
         /// </summary>
-        private static int[] b = new int[18];
+        private static int[] binCounts = new int[18];
 
 
 
@@ -175,7 +175,7 @@ namespace MelsaTor
             double weightSum = 0;
 
             VectorComponents normal = new VectorComponents(); 
-            VectorComponents normL = new VectorComponents();
+            VectorComponents eigenValues = new VectorComponents();
             VectorComponents vect = new VectorComponents();
 
             OAFunctions oaF = new OAFunctions();
@@ -239,10 +239,10 @@ namespace MelsaTor
                     // skipped, because the eigen step has nothing to work on.
                     if ((matrixMean.m11 + matrixMean.m22 + matrixMean.m33) == 0) continue;
 
-                    normL = oaF.EigenValues(matrixMean);
+                    eigenValues = oaF.EigenValues(matrixMean);
                     // For poles to planes, the largest eigenvalue's eigenvector is the mean pole
                     // direction.
-                    double max = oaF.Max(normL);
+                    double max = oaF.Max(eigenValues);
 
                     vect = oaF.EigenVector(matrixMean, max);
                     // The unit eigenvector is turned into trend and plunge, then converted from a
@@ -447,7 +447,7 @@ namespace MelsaTor
             double weightSum = 0;
 
             VectorComponents normal = new VectorComponents();
-            VectorComponents normL = new VectorComponents();
+            VectorComponents eigenValues = new VectorComponents();
             VectorComponents vect = new VectorComponents();
 
             OAFunctions oaF = new OAFunctions();
@@ -496,10 +496,10 @@ namespace MelsaTor
                     // No poles within pv of this node, so no axis is computed.
                     if ((matrixMean.m11 + matrixMean.m22 + matrixMean.m33) == 0) continue;
 
-                    normL = oaF.EigenValues(matrixMean);
+                    eigenValues = oaF.EigenValues(matrixMean);
                     // The minimum eigenvalue marks the direction least shared by the poles, which
                     // is the girdle axis.
-                    double min = oaF.Min(normL);
+                    double min = oaF.Min(eigenValues);
 
                     vect = oaF.EigenVector(matrixMean, min);
                     line = oaF.EulerAngles6(oaF.UnitVector(vect));
@@ -661,23 +661,23 @@ namespace MelsaTor
                 //create renderer
                 if (color=="black")
                 {
-                    newRasterLayer.Renderer = StrechRasterRenderer((IRaster)newRasterLayer.Raster, CSBasicClass.Color(0, 0, 0));
+                    newRasterLayer.Renderer = StrechRasterRenderer(newRasterLayer.Raster, CSBasicClass.Color(0, 0, 0));
                 }
                 else if (color=="blue")
                 {
-                    newRasterLayer.Renderer = StrechRasterRenderer((IRaster)newRasterLayer.Raster, CSBasicClass.Color(30, 144, 255));
+                    newRasterLayer.Renderer = StrechRasterRenderer(newRasterLayer.Raster, CSBasicClass.Color(30, 144, 255));
                 }
                 else if (color=="red")
                 {
-                    newRasterLayer.Renderer = StrechRasterRenderer((IRaster)newRasterLayer.Raster, CSBasicClass.Color(230, 0, 0));
+                    newRasterLayer.Renderer = StrechRasterRenderer(newRasterLayer.Raster, CSBasicClass.Color(230, 0, 0));
                 }
                 else if (color=="green")
                 {
-                    newRasterLayer.Renderer = StrechRasterRenderer((IRaster)newRasterLayer.Raster, CSBasicClass.Color(38, 115, 0));
+                    newRasterLayer.Renderer = StrechRasterRenderer(newRasterLayer.Raster, CSBasicClass.Color(38, 115, 0));
                 }
                 else
                 {
-                    newRasterLayer.Renderer = StrechRasterRenderer((IRaster)newRasterLayer.Raster, CSBasicClass.Color(230, 0, 0));
+                    newRasterLayer.Renderer = StrechRasterRenderer(newRasterLayer.Raster, CSBasicClass.Color(230, 0, 0));
                 }
 
                 CSBasicClass.Refresh(mxdoc);
@@ -820,8 +820,8 @@ namespace MelsaTor
                 double rho = 0;
                 double phi = 0;
 
-                double distance = 0;
-                double distanceSqrt = 0;
+                double cosSquared = 0;
+                double exponent = 0;
                 double value = 0;
                 double clusterDensity = 0;
                 // Half the grid in pixels: 100 for a 200-pixel raster.
@@ -838,7 +838,7 @@ namespace MelsaTor
                 }
 
                 OAFunctions oaF = new OAFunctions();
-                VectorComponents normL = new VectorComponents();
+                VectorComponents pixelVector = new VectorComponents();
                 VectorComponents normal = new VectorComponents();
 
 
@@ -876,9 +876,9 @@ namespace MelsaTor
                             }
                             rho = oaF.XRadians(rho);
                             // Unit vector for the direction this pixel represents.
-                            normL = oaF.Vector(rho, phi);
+                            pixelVector = oaF.Vector(rho, phi);
 
-                            // compare listN and normL
+                            // compare listN and pixelVector
                             for (int k = 0; k < listN.Count; k++)
                             {
                                 normal.n = listN[k][0];
@@ -889,11 +889,11 @@ namespace MelsaTor
                                 // the same value. This makes the density axial. For identical
                                 // directions the term is exp(sm); for perpendicular ones it is
                                 // exp(0) = 1.
-                                distance = Math.Pow(normL.n * normal.n + normL.e * normal.e + normL.d * normal.d, 2);
+                                cosSquared = Math.Pow(pixelVector.n * normal.n + pixelVector.e * normal.e + pixelVector.d * normal.d, 2);
                                 // sm sets how sharply the kernel peaks. A larger sm concentrates
                                 // each contribution near its own pole.
-                                distanceSqrt = distance * sm;
-                                value = Math.Exp(distanceSqrt);
+                                exponent = cosSquared * sm;
+                                value = Math.Exp(exponent);
 
                                 // The pixel value is the sum of the kernel over all input vectors,
                                 // so it grows with the number of features.
@@ -904,8 +904,8 @@ namespace MelsaTor
                             // Reset for the next pixel, because the accumulator lives outside the
                             // loops.
                             clusterDensity = 0;
-                            distance = 0;
-                            distanceSqrt = 0;
+                            cosSquared = 0;
+                            exponent = 0;
                             value = 0;
                         }
                     }
@@ -1009,8 +1009,8 @@ namespace MelsaTor
                     // The field order must match the 7-slot rows of attList built by the List*
                     // methods: X, Y, id, type, dip direction, dip, OID. "N" receives the source
                     // OID that LinkData matches on.
-                    string[] fields_ = new string[7] { "x", "y", dbidfieldname, typeFieldName, DDfieldName, DfieldName, "N" };
-                    IFeatureLayer flayer = CSBasicClass.ExportOutput(mxdoc, fields_, attList, workspace, outputName, "export");
+                    string[] exportFields = new string[7] { "x", "y", dbidfieldname, typeFieldName, DDfieldName, DfieldName, "N" };
+                    IFeatureLayer flayer = CSBasicClass.ExportOutput(mxdoc, exportFields, attList, workspace, outputName, "export");
 
                     if (flayer==null)
                     {
@@ -1072,7 +1072,7 @@ namespace MelsaTor
             sTypeList.Clear();
             attList.Clear();
 
-            VectorComponents normalL = new VectorComponents();
+            VectorComponents vector = new VectorComponents();
             OAFunctions oaF = new OAFunctions();
             double X, Y;
 
@@ -1083,9 +1083,9 @@ namespace MelsaTor
                 {
                     double DD = Convert.ToDouble(feat.get_Value(idxDD));
                     double D = Convert.ToDouble(feat.get_Value(idxD));
-                    normalL = oaF.Normal(DD, D); //normal to structure
+                    vector = oaF.Normal(DD, D); //normal to structure
 
-                    oaF.AngleToXYinProj(normalL, out X, out Y);
+                    oaF.AngleToXYinProj(vector, out X, out Y);
 
                     string type;
                     object id;
@@ -1132,7 +1132,7 @@ namespace MelsaTor
             sTypeList.Clear();
             attList.Clear();
 
-            VectorComponents normalL = new VectorComponents();
+            VectorComponents vector = new VectorComponents();
             OAFunctions oaF = new OAFunctions();
 
             IFeature feat = null;
@@ -1143,7 +1143,7 @@ namespace MelsaTor
                     double X, Y;
                     double TR = Convert.ToDouble(feat.get_Value(idxTr)); // Lineation trend
                     double PL = Convert.ToDouble(feat.get_Value(idxPl)); // Lineation plunge
-                    normalL = oaF.Vector(TR, PL); //lineation vector
+                    vector = oaF.Vector(TR, PL); //lineation vector
                     string type;
                     object id;
                     if (feat.get_Value(idxID) == System.DBNull.Value)
@@ -1163,7 +1163,7 @@ namespace MelsaTor
                     {
                         type = Convert.ToString(feat.get_Value(idxLtype));
                     }
-                    oaF.AngleToXYinProj(normalL, out X, out Y);
+                    oaF.AngleToXYinProj(vector, out X, out Y);
                     attList.Add(new object[7] { X, Y, id, type, TR, PL, feat.OID });
                     coordsList.Add(new double[5] { X, Y, TR, PL, Convert.ToDouble(feat.OID) });
 
@@ -1191,7 +1191,7 @@ namespace MelsaTor
             VectorComponents vect_2 = new VectorComponents(); // arc end point
             OAFunctions oaF = new OAFunctions();
 
-            double N, E, d_x, d_y, x, y, cp_x, cp_y, DD, D;
+            double poleX, poleY, startX, startY, endX, endY, centreX, centreY, DD, D;
             string type;
             object id;
 
@@ -1204,20 +1204,20 @@ namespace MelsaTor
                     D = Convert.ToDouble(feat.get_Value(idxD));
                     normal = oaF.Normal(DD, D); //normal to structure
 
-                    oaF.AngleToXYinProj(normal, out N, out E);
+                    oaF.AngleToXYinProj(normal, out poleX, out poleY);
 
                     // The two ends of a great circle lie on the rim, 90 degrees either side of the
                     // dip direction. These are the horizontal strike directions, for example 30
                     // and 210 degrees when DD is 120.
                     vect_1 = oaF.Vector(DD + 270, 0); //270 degrees horisontal
-                    oaF.AngleToXYinProj(vect_1, out d_x, out d_y);
+                    oaF.AngleToXYinProj(vect_1, out startX, out startY);
 
                     vect_2 = oaF.Vector(DD + 90, 0); //90 degrees horisontal
-                    oaF.AngleToXYinProj(vect_2, out x, out y);
+                    oaF.AngleToXYinProj(vect_2, out endX, out endY);
 
                     // Centre of the arc in projection space, using the same radius and centre
                     // (200, 200, 200) as the constants r, xo and yo.
-                    oaF.GreatCircleCenterPoint(DD, D, out cp_x, out cp_y, 200, 200, 200);
+                    oaF.GreatCircleCenterPoint(DD, D, out centreX, out centreY, xo, yo, r);
 
 
                     if (feat.get_Value(idxID) == System.DBNull.Value)
@@ -1238,8 +1238,8 @@ namespace MelsaTor
                         type = Convert.ToString(feat.get_Value(idxStype));
                     }
 
-                    attList.Add(new object[7] { N, E, id, type, DD, D, feat.OID });
-                    coordsList.Add(new double[11] { N, E, d_x, d_y, x, y, cp_x, cp_y, DD, D, Convert.ToDouble(feat.OID) });
+                    attList.Add(new object[7] { poleX, poleY, id, type, DD, D, feat.OID });
+                    coordsList.Add(new double[11] { poleX, poleY, startX, startY, endX, endY, centreX, centreY, DD, D, Convert.ToDouble(feat.OID) });
 
                     // for find the feature in class when editing
                     pointIDList.Add(Convert.ToString(id));
@@ -1324,7 +1324,7 @@ namespace MelsaTor
                 fPt.X = coordsList[i][0];
                 fPt.Y = coordsList[i][1];
                 fFtr = newFC.CreateFeature();
-                fFtr.Shape = (IPoint)fPt;
+                fFtr.Shape = fPt;
 
                 if (!string.IsNullOrWhiteSpace(STypefieldname))
                 {
@@ -1349,7 +1349,7 @@ namespace MelsaTor
                 fPt.X = coordsList[i][0];
                 fPt.Y = coordsList[i][1];
                 fFtr = newFC.CreateFeature();
-                fFtr.Shape = (IPoint)fPt;
+                fFtr.Shape = fPt;
                 fFtr.set_Value(newFC.Fields.FindField(DDfieldName), coordsList[i][2]);
                 fFtr.set_Value(newFC.Fields.FindField(DfieldName), coordsList[i][3]);
                 fFtr.set_Value(newFC.Fields.FindField("N"), coordsList[i][4]);
@@ -1379,7 +1379,7 @@ namespace MelsaTor
                     fPt.X = coordsList[i][0];
                     fPt.Y = coordsList[i][1];
                     fFtr = newFC.CreateFeature();
-                    fFtr.Shape = (IPoint)fPt;
+                    fFtr.Shape = fPt;
                     fFtr.set_Value(newFC.Fields.FindField(DDfieldName), coordsList[i][2]);
                     fFtr.set_Value(newFC.Fields.FindField(DfieldName), coordsList[i][3]);
                     fFtr.set_Value(newFC.Fields.FindField("N"), coordsList[i][4]);
@@ -1396,7 +1396,7 @@ namespace MelsaTor
                     fPt.X = coordsList[i][0];
                     fPt.Y = coordsList[i][1];
                     fFtr = newFC.CreateFeature();
-                    fFtr.Shape = (IPoint)fPt;
+                    fFtr.Shape = fPt;
                     fFtr.set_Value(newFC.Fields.FindField(Typefieldname), sTypeList[i]);
                     fFtr.set_Value(newFC.Fields.FindField(DDfieldName), coordsList[i][2]);
                     fFtr.set_Value(newFC.Fields.FindField(DfieldName), coordsList[i][3]);
@@ -1413,7 +1413,7 @@ namespace MelsaTor
                     fPt.X = coordsList[i][0];
                     fPt.Y = coordsList[i][1];
                     fFtr = newFC.CreateFeature();
-                    fFtr.Shape = (IPoint)fPt;
+                    fFtr.Shape = fPt;
                     fFtr.set_Value(newFC.Fields.FindField(dbidfieldname), pointIDList[i]);
                     fFtr.set_Value(newFC.Fields.FindField(DDfieldName), coordsList[i][2]);
                     fFtr.set_Value(newFC.Fields.FindField(DfieldName), coordsList[i][3]);
@@ -1430,7 +1430,7 @@ namespace MelsaTor
                     fPt.X = coordsList[i][0];
                     fPt.Y = coordsList[i][1];
                     fFtr = newFC.CreateFeature();
-                    fFtr.Shape = (IPoint)fPt;
+                    fFtr.Shape = fPt;
                     fFtr.set_Value(newFC.Fields.FindField(dbidfieldname), pointIDList[i]);
                     fFtr.set_Value(newFC.Fields.FindField(Typefieldname), sTypeList[i]);
                     fFtr.set_Value(newFC.Fields.FindField(DDfieldName), coordsList[i][2]);
@@ -1492,25 +1492,24 @@ namespace MelsaTor
             ICircularArc arc;
             IPointCollection polyline;
             IPoint fPt1, fPt2, fPt3;
-            ISegmentCollection polygon;
+            ISegmentCollection arcPolyline;
             IFeature fFtr;
-            ISegment seg;
 
             for (int i = 0; i < coordsList.Count; i++)
             {
-                fPt1 = new ESRI.ArcGIS.Geometry.PointClass(); // cp_x, cp_y in projection space
+                fPt1 = new ESRI.ArcGIS.Geometry.PointClass(); // centreX, centreY in projection space
                 fPt1.X = coordsList[i][6];
                 fPt1.Y = coordsList[i][7];
 
-                fPt2 = new ESRI.ArcGIS.Geometry.PointClass(); // d_x, d_y in projection space
+                fPt2 = new ESRI.ArcGIS.Geometry.PointClass(); // startX, startY in projection space
                 fPt2.X = coordsList[i][2];
                 fPt2.Y = coordsList[i][3];
 
-                fPt3 = new ESRI.ArcGIS.Geometry.PointClass(); // x, y in projection space
+                fPt3 = new ESRI.ArcGIS.Geometry.PointClass(); // endX, endY in projection space
                 fPt3.X = coordsList[i][4];
                 fPt3.Y = coordsList[i][5];
 
-                object Nothing = System.Reflection.Missing.Value;
+                object missing = System.Reflection.Missing.Value;
                 // A vertical plane (dip 90) has no finite arc centre. It is drawn as a straight
                 // chord through the diagram between its two strike points.
                 if (coordsList[i][9] != 90)
@@ -1520,18 +1519,17 @@ namespace MelsaTor
                     // the second.
                     arc.PutCoords(fPt1, fPt2, fPt3, ESRI.ArcGIS.Geometry.esriArcOrientation.esriArcClockwise);
 
-                    seg = arc as ESRI.ArcGIS.Geometry.ISegment;
-                    polygon = new ESRI.ArcGIS.Geometry.PolylineClass();
+                    arcPolyline = new ESRI.ArcGIS.Geometry.PolylineClass();
 
-                    polygon.AddSegment(seg, ref Nothing, ref Nothing);
+                    arcPolyline.AddSegment(arc, ref missing, ref missing);
                     fFtr = newFC.CreateFeature();
-                    fFtr.Shape = polygon as IGeometry;
+                    fFtr.Shape = arcPolyline as IGeometry;
                 }
                 else // if dip==90, it should be just a straight line. Not processed by method above
                 {
                     polyline = new ESRI.ArcGIS.Geometry.PolylineClass();
-                    polyline.AddPoint(fPt2, ref Nothing, ref Nothing);
-                    polyline.AddPoint(fPt3, ref Nothing, ref Nothing);
+                    polyline.AddPoint(fPt2, ref missing, ref missing);
+                    polyline.AddPoint(fPt3, ref missing, ref missing);
                     fFtr = newFC.CreateFeature();
                     fFtr.Shape = polyline as IGeometry;
                 }
@@ -1574,7 +1572,7 @@ namespace MelsaTor
             IMap FocusedMap = CSBasicClass.GetMap(mxdoc);
             if (FocusedMap == null) return null;
 
-            VectorComponents normalL = new VectorComponents();
+            VectorComponents vector = new VectorComponents();
             OAFunctions oaF = new OAFunctions();
 
             if ((idxD != -1) && (idxDD != -1))
@@ -1588,8 +1586,8 @@ namespace MelsaTor
                     {
                         if (feat.get_Value(idxDD) != System.DBNull.Value && feat.get_Value(idxD) != System.DBNull.Value)
                         {
-                            normalL = oaF.Normal(Convert.ToDouble(feat.get_Value(idxDD)), Convert.ToDouble(feat.get_Value(idxD)));
-                            listVectors.Add(new double[3] { normalL.n, normalL.e, normalL.d });
+                            vector = oaF.Normal(Convert.ToDouble(feat.get_Value(idxDD)), Convert.ToDouble(feat.get_Value(idxD)));
+                            listVectors.Add(new double[3] { vector.n, vector.e, vector.d });
                         }
                     }
                 }
@@ -1601,8 +1599,8 @@ namespace MelsaTor
                     {
                         if (feat.get_Value(idxDD) != System.DBNull.Value && feat.get_Value(idxD) != System.DBNull.Value)
                         {
-                            normalL = oaF.Vector(Convert.ToDouble(feat.get_Value(idxDD)), Convert.ToDouble(feat.get_Value(idxD)));
-                            listVectors.Add(new double[3] { normalL.n, normalL.e, normalL.d });
+                            vector = oaF.Vector(Convert.ToDouble(feat.get_Value(idxDD)), Convert.ToDouble(feat.get_Value(idxD)));
+                            listVectors.Add(new double[3] { vector.n, vector.e, vector.d });
                         }
                     }
                 }
@@ -1699,8 +1697,7 @@ namespace MelsaTor
                     }
                 }
 
-                List<double[]> azList = new List<double[]>();
-                azList = CreateAzimuthsListFromPoints(fCur, idxDD, idxWgh);
+                List<double[]> azList = CreateAzimuthsListFromPoints(fCur, idxDD, idxWgh);
 
                 // calc azimuths and weighs
                 bool isFreqArrayFormed = FrequencyArray(weighted, FocusedMap, wayOfAz, azList, "point");
@@ -1708,7 +1705,7 @@ namespace MelsaTor
             }
 
             // get the max value
-            double maxValue = FindArrayMax(v);
+            double maxValue = FindArrayMax(binWeights);
             if (maxValue == 0)
             {
                 return false;
@@ -1763,7 +1760,7 @@ namespace MelsaTor
             if (!isFreqArrayFormed) return;
 
             // get the max value
-            double maxValue = FindArrayMax(v);
+            double maxValue = FindArrayMax(binWeights);
             if (maxValue == 0)
             {
                 return;
@@ -1782,8 +1779,8 @@ namespace MelsaTor
             try
             {
                 // The bins are static and would otherwise keep totals from the previous call.
-                Array.Clear(v, 0, 18);
-                Array.Clear(b, 0, 18);
+                Array.Clear(binWeights, 0, 18);
+                Array.Clear(binCounts, 0, 18);
 
                 if (geometry == "line")
                 {
@@ -1891,7 +1888,7 @@ namespace MelsaTor
 
         // examines the single value of azimuth
         // writes sum of lines and amount of lines in parallel arrays for furter calculations
-        private static void Find10degClass(int angle, double weigh)
+        private static void Find10degClass(int angle, double weight)
         {
             // Shifting by 5 centres the bins on multiples of 10. Taking modulo 180 folds opposite
             // azimuths together: 3 becomes bin 0, 176 becomes 181 % 180 = 1 and so bin 0, 95
@@ -1900,8 +1897,8 @@ namespace MelsaTor
             angle = angle + 5;
             angle %= 180;
             angle /= 10;
-            v[angle] += weigh;
-            b[angle]++;
+            binWeights[angle] += weight;
+            binCounts[angle]++;
         }
 
         private static double FindArrayMax(double[] array)
@@ -1984,16 +1981,14 @@ namespace MelsaTor
                 string AzimuthField = "MeanAzmth";
                 if (featureLayer.FeatureClass.Fields.FindField(AzimuthField) == -1)
                 {
-                    IField field = CSBasicClass.CreateField(esriFieldType.esriFieldTypeDouble, "MeanAzmth");
-                    CSBasicClass.AddField(featureLayer.FeatureClass, field);
+                    CSBasicClass.AddField(featureLayer.FeatureClass, CSBasicClass.CreateField(esriFieldType.esriFieldTypeDouble, "MeanAzmth"));
                 }
                 
                 //check if this field exists, if not - add field
                 string FtTAzimuthField = "FrToAngle";
                 if (featureLayer.FeatureClass.Fields.FindField(FtTAzimuthField) == -1)
                 {
-                    IField field = CSBasicClass.CreateField(esriFieldType.esriFieldTypeDouble, "FrToAngle");
-                    CSBasicClass.AddField(featureLayer.FeatureClass, field);
+                    CSBasicClass.AddField(featureLayer.FeatureClass, CSBasicClass.CreateField(esriFieldType.esriFieldTypeDouble, "FrToAngle"));
                 }
 
 
@@ -2024,7 +2019,7 @@ namespace MelsaTor
 
                 OAFunctions oaFs = new OAFunctions();
 
-                int test = 0;
+                int featureCount = 0;
                     
                 while ((feat = fCur.NextFeature()) != null)
                 {
@@ -2057,7 +2052,7 @@ namespace MelsaTor
 
                     feat.Store();
 
-                    test++;
+                    featureCount++;
                 }
                 return true;
             }
@@ -2430,29 +2425,29 @@ namespace MelsaTor
                     Matrix matrix = oaFs.Matrix2(listN);
 
                     // Calculates eigen values, S1, S2, S3
-                    VectorComponents normL = oaFs.EigenValues(matrix);
+                    VectorComponents eigenValues = oaFs.EigenValues(matrix);
 
                     // rearrange to Max, Int, Min order
-                    normL = oaFs.Sort3numbers(normL);
+                    eigenValues = oaFs.Sort3numbers(eigenValues);
 
                     // calculate eigen unit vectors
-                    fabricStats.Add(new double[3] { normL.n, normL.e, normL.d });
+                    fabricStats.Add(new double[3] { eigenValues.n, eigenValues.e, eigenValues.d });
 
                     // Eigenvectors are requested with the sorted eigenvalues, so entries 1..3
                     // follow the max, int, min order of entry 0.
-                    VectorComponents eigenVector = oaFs.EigenVector(matrix, normL.n);
-                    eigenVector = oaFs.UnitVector(eigenVector);
-                    fabricStats.Add(new double[3] { eigenVector.n, eigenVector.e, eigenVector.d });
+                    VectorComponents maxEigenVector = oaFs.EigenVector(matrix, eigenValues.n);
+                    maxEigenVector = oaFs.UnitVector(maxEigenVector);
+                    fabricStats.Add(new double[3] { maxEigenVector.n, maxEigenVector.e, maxEigenVector.d });
 
-                    VectorComponents vn = oaFs.EigenVector(matrix, normL.e);
-                    vn = oaFs.UnitVector(vn);
-                    fabricStats.Add(new double[3] { vn.n, vn.e, vn.d });
+                    VectorComponents intEigenVector = oaFs.EigenVector(matrix, eigenValues.e);
+                    intEigenVector = oaFs.UnitVector(intEigenVector);
+                    fabricStats.Add(new double[3] { intEigenVector.n, intEigenVector.e, intEigenVector.d });
 
-                    VectorComponents ws = oaFs.EigenVector(matrix, normL.d);
-                    ws = oaFs.UnitVector(ws);
-                    fabricStats.Add(new double[3] { ws.n, ws.e, ws.d });
+                    VectorComponents minEigenVector = oaFs.EigenVector(matrix, eigenValues.d);
+                    minEigenVector = oaFs.UnitVector(minEigenVector);
+                    fabricStats.Add(new double[3] { minEigenVector.n, minEigenVector.e, minEigenVector.d });
 
-                    fabricStats.Add(new double[2] { oaFs.ShapeParameter(normL), oaFs.StrengthParameter(normL) });
+                    fabricStats.Add(new double[2] { oaFs.ShapeParameter(eigenValues), oaFs.StrengthParameter(eigenValues) });
                 }
                 catch (Exception exc)
                 {

@@ -34,14 +34,14 @@ namespace MelsaTor
         }
 
         /// <summary>
-        /// Draws the rose diagram into fc: one polygon per 10-degree class of the bins v and b. Class k
-        /// is centred on azimuth k * 10 and, as azimuths are axial, on its opposite too; both wedges are
-        /// r * v[k] / maxValue long and start at the diagram centre xo, yo.
+        /// Draws the rose diagram into fc: one polygon per 10-degree class of the bins binWeights and
+        /// binCounts. Class k is centred on azimuth k * 10 and, as azimuths are axial, on its opposite too;
+        /// both wedges are r * binWeights[k] / maxValue long and start at the diagram centre xo, yo.
         /// </summary>
         private static void CreateRoseShape(IFeatureClass fc, double maxValue)
         {
             double sum = 0;
-            for (int k = 0; k < 18; k++) sum += v[k];
+            for (int k = 0; k < 18; k++) sum += binWeights[k];
 
             IPoint center = new ESRI.ArcGIS.Geometry.PointClass();
             center.X = xo;
@@ -49,7 +49,7 @@ namespace MelsaTor
 
             for (int k = 0; k < 18; k++)
             {
-                double relLength = v[k] / maxValue;
+                double relLength = binWeights[k] / maxValue;
                 IPointCollection rose = new PolygonClass();
                 rose.AddPoint(center);
                 // From the class azimuth k * 10 - 5 to k * 10 + 5, then the same on the opposite side,
@@ -66,10 +66,10 @@ namespace MelsaTor
                 IFeature fFtr = fc.CreateFeature();
                 fFtr.Shape = rose as IGeometry;
                 fFtr.set_Value(fc.Fields.FindField("class_no"), k);
-                fFtr.set_Value(fc.Fields.FindField("count"), b[k]);
-                fFtr.set_Value(fc.Fields.FindField("weigh_sum"), v[k]);
+                fFtr.set_Value(fc.Fields.FindField("count"), binCounts[k]);
+                fFtr.set_Value(fc.Fields.FindField("weigh_sum"), binWeights[k]);
                 fFtr.set_Value(fc.Fields.FindField("rel_length"), relLength);
-                fFtr.set_Value(fc.Fields.FindField("perc"), v[k] / sum * 100);
+                fFtr.set_Value(fc.Fields.FindField("perc"), binWeights[k] / sum * 100);
                 fFtr.Store();
             }
         }
