@@ -8,7 +8,7 @@ namespace MelsaTor
     /// </summary>
     public class LineStr
     {
-        #region Campos internos
+        #region Internal fields
 
         private double fTrend;
         private double fPlunge;
@@ -18,7 +18,7 @@ namespace MelsaTor
 
         #endregion
 
-        #region Propriedades
+        #region Properties
 
         public double trend
         {

@@ -6,13 +6,13 @@ namespace MelsaTor
     /// </summary>
     public class Matrix
     {
-        #region Campos internos
+        #region Internal fields
 
         private double fm11, fm22, fm33, fm12, fm13, fm23;
 
         #endregion
 
-        #region Propriedades
+        #region Properties
 
         public double m11
         {

@@ -39,8 +39,7 @@ namespace MelsaTor
         /// </summary>
         public double AppDip(double csazimuth, double dipdir, double dip)
         {
-            double value = 0;
-            value = GetStrike(dipdir);
+            double value = GetStrike(dipdir);
             value -= csazimuth;
             value = Math.Abs(value);
 
@@ -73,8 +72,7 @@ namespace MelsaTor
 
             unitVector.d = 0;
 
-            LineStr meanVector = EulerAngles6(unitVector);
-            return meanVector.trend;
+            return EulerAngles6(unitVector).trend;
         }//MeanVectorInPlane()
 
         /// <summary>
@@ -96,31 +94,26 @@ namespace MelsaTor
             }
 
             unitVector = UnitVector(unitVector);
-            LineStr meanVector = EulerAngles6(unitVector);
-            
-            return meanVector;
+            return EulerAngles6(unitVector);
         }//MeanVectorOnSphere()
 
         /// <summary>
         /// Wraps only once. Input must lie within -360..720 to land in 0..360.
         /// </summary>
-        public double ZeroTwoPi(double uhel)
+        public double ZeroTwoPi(double angle)
         {
-            if (uhel < 0.0)
-                uhel += 360.0;
-            else if (uhel >= 360.0)
-                uhel -= 360.0;
+            if (angle < 0.0)
+                angle += 360.0;
+            else if (angle >= 360.0)
+                angle -= 360.0;
 
-            return uhel;
+            return angle;
         }//ZeroTwoPi()
 
         // AZIMUT - z dip direction
         public double GetStrike(double dipdir)
         {
-            double hodnota = 0;
-            hodnota = dipdir - 90;
-            hodnota = ZeroTwoPi(hodnota);
-            return hodnota;
+            return ZeroTwoPi(dipdir - 90);
         }//GetStrike()
 
         /// <summary>
@@ -154,10 +147,10 @@ namespace MelsaTor
                 ny = -ny;
             }
 
-            double temp = Math.Sqrt(nx * nx + ny * ny + nz * nz);
-            nx = nx / temp;
-            ny = ny / temp;
-            nz = nz / temp;
+            double length = Math.Sqrt(nx * nx + ny * ny + nz * nz);
+            nx = nx / length;
+            ny = ny / length;
+            nz = nz / length;
 
             plane.dip = XRadians(Math.Asin(nz));
 
@@ -227,17 +220,16 @@ namespace MelsaTor
                 // The sign terms pick the quadrant offset: 0 for NE, 180 for SE and SW, and 360
                 // for NW. These are added to the atan result. Trend and plunge are rounded to
                 // whole degrees.
-                double temp = XRadians((2.0 - Math.Sign(vectComp.e) -
+                double quadrantOffset = XRadians((2.0 - Math.Sign(vectComp.e) -
                     Math.Sign(vectComp.n * vectComp.e)) * Math.PI / 2.0);
 
-                double temp2 = XRadians(Math.Atan(vectComp.e / vectComp.n));
-                double temp3 = temp + temp2;
+                double atanAngle = XRadians(Math.Atan(vectComp.e / vectComp.n));
 
-                planeStr.dipdir = Math.Round(temp3);
+                planeStr.dipdir = Math.Round(quadrantOffset + atanAngle);
 
-                double temp4 = Math.Atan(vectComp.d /
+                double inclination = Math.Atan(vectComp.d /
                     Math.Sqrt(vectComp.n * vectComp.n + vectComp.e * vectComp.e));
-                planeStr.dip = Math.Round(XRadians(temp4));
+                planeStr.dip = Math.Round(XRadians(inclination));
             }
 
             return planeStr;
@@ -253,17 +245,16 @@ namespace MelsaTor
             }
             else
             {
-                double temp = XRadians((2.0 - Math.Sign(vectComp.e) -
+                double quadrantOffset = XRadians((2.0 - Math.Sign(vectComp.e) -
                     Math.Sign(vectComp.n * vectComp.e)) * Math.PI / 2.0);
 
-                double temp2 = XRadians(Math.Atan(vectComp.e / vectComp.n));
-                double temp3 = temp + temp2;
+                double atanAngle = XRadians(Math.Atan(vectComp.e / vectComp.n));
 
-                lineStr.trend = Math.Round(temp3);
+                lineStr.trend = Math.Round(quadrantOffset + atanAngle);
 
-                double temp4 = Math.Atan(vectComp.d /
+                double inclination = Math.Atan(vectComp.d /
                     Math.Sqrt(vectComp.n * vectComp.n + vectComp.e * vectComp.e));
-                lineStr.plunge = Math.Round(XRadians(temp4));
+                lineStr.plunge = Math.Round(XRadians(inclination));
             }
 
             return lineStr;
@@ -285,7 +276,6 @@ namespace MelsaTor
             {
                 int quadrant = QuadrantInProjection(vectComp.n, vectComp.e);
                 double beta;
-                double temp2;
                 if (quadrant == 1 || quadrant == 3)
                 {
                     if (vectComp.n == 0) beta = 0;
@@ -293,12 +283,11 @@ namespace MelsaTor
                     {
                         beta = XRadians(Math.Atan(Math.Abs(vectComp.e) / Math.Abs(vectComp.n)));
                     }
-                    temp2 = beta + (quadrant - 1) * 90;
-                    lineStr.trend = Math.Round(temp2);
+                    lineStr.trend = Math.Round(beta + (quadrant - 1) * 90);
 
-                    double temp4 = Math.Atan(vectComp.d /
+                    double inclination = Math.Atan(vectComp.d /
                          Math.Sqrt(vectComp.n * vectComp.n + vectComp.e * vectComp.e));
-                    lineStr.plunge = Math.Round(XRadians(temp4));
+                    lineStr.plunge = Math.Round(XRadians(inclination));
                 }
                 else if (quadrant == 2 || quadrant == 4)
                 {
@@ -307,12 +296,11 @@ namespace MelsaTor
                     {
                         beta = XRadians(Math.Atan(Math.Abs(vectComp.n)/Math.Abs(vectComp.e)));
                     }
-                    temp2 = beta + (quadrant - 1) * 90;
-                    lineStr.trend = Math.Round(temp2);
+                    lineStr.trend = Math.Round(beta + (quadrant - 1) * 90);
 
-                    double temp4 = Math.Atan(vectComp.d /
+                    double inclination = Math.Atan(vectComp.d /
                          Math.Sqrt(vectComp.n * vectComp.n + vectComp.e * vectComp.e));
-                    lineStr.plunge = Math.Round(XRadians(temp4));
+                    lineStr.plunge = Math.Round(XRadians(inclination));
                 }
             }
             return lineStr;
@@ -420,18 +408,14 @@ namespace MelsaTor
             return quadrant;
         }//QuadrantInProjection()
 
-        public double Radians(double uhel)
+        public double Radians(double angle)
         {
-            double hodnota = 0;
-            hodnota = uhel * Math.PI / 180;
-            return hodnota;
+            return angle * Math.PI / 180;
         }//Radians()
 
         public double XRadians(double rad)
         {
-            double hodnota = 0;
-            hodnota = rad * 180 / Math.PI;
-            return hodnota;
+            return rad * 180 / Math.PI;
         }//XRadians()
 
         public Tuple<int, int> GetMultipleValue()
@@ -487,10 +471,8 @@ namespace MelsaTor
             ny = Normal(plane.dipdir, plane.dip).n;
             nz = Normal(plane.dipdir, plane.dip).d * -1;
 
-            double d = 0;
-            d = -(nx * plane.Xp + ny * plane.Yp + nz * plane.Zp);
-            double t = 0;
-            t = -(nx * line.Xa + ny * line.Ya + nz * line.Za + d) / (nx * dlprojx + ny * dlprojy + nz * dlprojz);
+            double d = -(nx * plane.Xp + ny * plane.Yp + nz * plane.Zp);
+            double t = -(nx * line.Xa + ny * line.Ya + nz * line.Za + d) / (nx * dlprojx + ny * dlprojy + nz * dlprojz);
 
             ESRI.ArcGIS.Geometry.Point p = new PointClass();
             double px = 0;
@@ -503,11 +485,11 @@ namespace MelsaTor
 
 
             double numerator = -(nx * px + ny * py + nz * pz);
-            double denumerator = nx * dlprojx + ny * dlprojy + nz * dlprojz;
+            double denominator = nx * dlprojx + ny * dlprojy + nz * dlprojz;
             // When the line meets the plane at a near-zero angle, sentinels are returned. 999
             // means the line point lies in the plane. 111 means the line is parallel and off the
             // plane. Only a value within 1e-8 of zero, of either sign, takes this branch.
-            if (Math.Abs(denumerator) < 0.00000001)
+            if (Math.Abs(denominator) < 0.00000001)
             {
                 if (numerator == 0)
                 {
@@ -525,8 +507,7 @@ namespace MelsaTor
                 }
             }
 
-            double t2 = 0;
-            t2 = numerator / denumerator;
+            double t2 = numerator / denominator;
             p.X = line.Xa + t2 * dlprojx;
             p.Y = line.Ya + t2 * dlprojy;
             p.Z = line.Za + t2 * dlprojz;
@@ -578,9 +559,7 @@ namespace MelsaTor
 
         public static double DotProduct(VectorComponents u, VectorComponents v)
         {
-            double hodnota = 0;
-            hodnota = u.n * v.n + u.e * v.e + u.d * v.d;
-            return hodnota;
+            return u.n * v.n + u.e * v.e + u.d * v.d;
         }//DotProduct()
 
         public static VectorComponents VectorAddition(VectorComponents v1, VectorComponents v2)
@@ -738,20 +717,18 @@ namespace MelsaTor
 
         public double Min(VectorComponents EigVal)
         {
-            double hodnota = 0;
-            hodnota = EigVal.n;
-            if (EigVal.e < hodnota) hodnota = EigVal.e;
-            if (EigVal.d < hodnota) hodnota = EigVal.d;
-            return hodnota;
+            double value = EigVal.n;
+            if (EigVal.e < value) value = EigVal.e;
+            if (EigVal.d < value) value = EigVal.d;
+            return value;
         }//Min()
 
         public double Max(VectorComponents EigVal)
         {
-            double hodnota = 0;
-            hodnota = EigVal.n;
-            if (EigVal.e > hodnota) hodnota = EigVal.e;
-            if (EigVal.d > hodnota) hodnota = EigVal.d;
-            return hodnota;
+            double value = EigVal.n;
+            if (EigVal.e > value) value = EigVal.e;
+            if (EigVal.d > value) value = EigVal.d;
+            return value;
         }//Max()
 
         /// <summary>
@@ -760,16 +737,16 @@ namespace MelsaTor
         /// </summary>
         public VectorComponents Sort3numbers(VectorComponents EigVal)
         {
-            double[] pole = new double[3];
-            pole[0] = EigVal.n;
-            pole[1] = EigVal.e;
-            pole[2] = EigVal.d;
+            double[] values = new double[3];
+            values[0] = EigVal.n;
+            values[1] = EigVal.e;
+            values[2] = EigVal.d;
 
-            Array.Sort(pole);
+            Array.Sort(values);
             VectorComponents data = new VectorComponents();
-            data.n = pole[0];
-            data.e = pole[1];
-            data.d = pole[2];
+            data.n = values[0];
+            data.e = values[1];
+            data.d = values[2];
             return data;
         }//Sort3numbers()
 
@@ -823,7 +800,7 @@ namespace MelsaTor
             double diraz = -1;
             try
             {
-                int quadrant = GetQuandrant(dX, dY);
+                int quadrant = GetQuadrant(dX, dY);
                 if (quadrant == 0)
                     return diraz;
 
@@ -854,40 +831,40 @@ namespace MelsaTor
         /// The quadrants are numbered clockwise from north: 1 NE, 2 SE, 3 SW, 4 NW. Points on the
         /// east-west axis are put in 2 or 4, and the origin gives 0.
         /// </summary>
-        private static int GetQuandrant(double dX, double dY)
+        private static int GetQuadrant(double dX, double dY)
         {
-            int quandrant = 0;
+            int quadrant = 0;
             try
             {
                 if (dY > 0)
                 {
                     if (dX >= 0)
-                        quandrant = 1;
+                        quadrant = 1;
                     else
-                        quandrant = 4;
+                        quadrant = 4;
                 }
                 else if (dY < 0)
                 {
                     if (dX > 0)
-                        quandrant = 2;
+                        quadrant = 2;
                     else
-                        quandrant = 3;
+                        quadrant = 3;
                 }
                 else
                 {
                     if (dX > 0)
-                        quandrant = 2;
+                        quadrant = 2;
                     else if (dX < 0)
-                        quandrant = 4;
+                        quadrant = 4;
                     else
-                        quandrant = 0;
+                        quadrant = 0;
                 }
             }
             catch (Exception ex) {
                 throw new Exception(ex.Message + "\r\nError in OAFunctions.GetQuadrant.");
             }
-            return quandrant;
-        }//GetQuandrant()
+            return quadrant;
+        }//GetQuadrant()
 
         /// <summary>
         /// Returns the angle from the y axis of the absolute components, 0..90. A zero dY gives 90.
@@ -945,8 +922,7 @@ namespace MelsaTor
         public static double Pythagoras(double a, double b)
         {
             // c = sqrt(a^2 + b^2)
-            double c = Math.Sqrt(a * a + b * b);
-            return c;
+            return Math.Sqrt(a * a + b * b);
         }//Pythagoras()
 
         /// <summary>
@@ -956,9 +932,9 @@ namespace MelsaTor
         public void AngleToXYinProj(VectorComponents normal, out double x, out double y)
         {
             x = 0; y = 0; double a = 0, b = 0;
-            b = 200 * normal.n / Math.Sqrt(1 + normal.d);
-            a = 200 * normal.e / Math.Sqrt(1 + normal.d);
-            x = 200 + a; y = 200 + b;
+            b = OAToolsClass.r * normal.n / Math.Sqrt(1 + normal.d);
+            a = OAToolsClass.r * normal.e / Math.Sqrt(1 + normal.d);
+            x = OAToolsClass.xo + a; y = OAToolsClass.yo + b;
         }//AngleToXYinProj()
 
         /// <summary>
@@ -1055,17 +1031,17 @@ namespace MelsaTor
             minY = Convert.ToDouble(dataList[0][1]);
             maxY = Convert.ToDouble(dataList[0][1]);
 
-            double temp1 = 0, temp2 = 0;
+            double x = 0, y = 0;
             for (int i = 0; i < dataList.Count; i++)
             {
-                temp1 = Convert.ToDouble(dataList[i][0]);
-                temp2 = Convert.ToDouble(dataList[i][1]);
+                x = Convert.ToDouble(dataList[i][0]);
+                y = Convert.ToDouble(dataList[i][1]);
 
-                if (temp1 > maxX) { maxX = temp1; }
-                if (temp1 < minX) { minX = temp1; }
+                if (x > maxX) { maxX = x; }
+                if (x < minX) { minX = x; }
 
-                if (temp2 > maxY) { maxY = temp2; }
-                if (temp2 < minY) { minY = temp2; }
+                if (y > maxY) { maxY = y; }
+                if (y < minY) { minY = y; }
             }
         }//GetExtent()
 
@@ -1114,8 +1090,7 @@ namespace MelsaTor
         /// </summary>
         public static PlaneStr AvearagOrientation(Matrix sumMx)
         {
-            LineStr vypocet = new LineStr();
-            PlaneStr PlaneData = new PlaneStr();
+            LineStr meanPole = new LineStr();
             OAFunctions orTool = new OAFunctions();
             VectorComponents eigValues = new VectorComponents();
             VectorComponents eigVect = new VectorComponents();
@@ -1126,11 +1101,10 @@ namespace MelsaTor
             {
                 eigValues = orTool.EigenValues(sumMx);
 
-                double LF2 = orTool.Max(eigValues);
-                eigVect = orTool.EigenVector(sumMx, LF2);
-                vypocet = orTool.EulerAngles6(orTool.UnitVector(eigVect));
-                PlaneData = orTool.PoleToPlane(vypocet.trend, vypocet.plunge);
-                return PlaneData;
+                double eigValue = orTool.Max(eigValues);
+                eigVect = orTool.EigenVector(sumMx, eigValue);
+                meanPole = orTool.EulerAngles6(orTool.UnitVector(eigVect));
+                return orTool.PoleToPlane(meanPole.trend, meanPole.plunge);
             }
             else return null;
         }//AvearagOrientation()
@@ -1146,21 +1120,18 @@ namespace MelsaTor
                 return null;
             }
             OAFunctions orTool = new OAFunctions();
-            Matrix mx = new Matrix();
-            mx = orTool.Matrix2(List);
+            Matrix mx = orTool.Matrix2(List);
 
-            LineStr vypocet = new LineStr();
+            LineStr meanPole = new LineStr();
             PlaneStr PlaneData = new PlaneStr();
             if (mx.m11 + mx.m22 + mx.m33 != 0)
             {
-                VectorComponents eigValues = new VectorComponents();
-                eigValues = orTool.EigenValues(mx);
+                VectorComponents eigValues = orTool.EigenValues(mx);
 
-                double LF2 = orTool.Max(eigValues);
-                VectorComponents eigVect = new VectorComponents();
-                eigVect = orTool.EigenVector(mx, LF2);
-                vypocet = orTool.EulerAngles6(UnitVector(eigVect));
-                PlaneData = orTool.PoleToPlane(vypocet.trend, vypocet.plunge);
+                double eigValue = orTool.Max(eigValues);
+                VectorComponents eigVect = orTool.EigenVector(mx, eigValue);
+                meanPole = orTool.EulerAngles6(UnitVector(eigVect));
+                PlaneData = orTool.PoleToPlane(meanPole.trend, meanPole.plunge);
             }
             return PlaneData;
         }//AveragedOrientation()
@@ -1171,7 +1142,6 @@ namespace MelsaTor
         /// </summary>
         public static LineStr FoldAxis(Matrix sumMx)
         {
-            LineStr L = new LineStr();
             OAFunctions orTool = new OAFunctions();
             VectorComponents eigValues = new VectorComponents();
             VectorComponents eigVect = new VectorComponents();
@@ -1180,10 +1150,9 @@ namespace MelsaTor
             {
                 eigValues = orTool.EigenValues(sumMx);
 
-                double LF2 = orTool.Min(eigValues);
-                eigVect = orTool.EigenVector(sumMx, LF2);
-                L = orTool.EulerAngles6(orTool.UnitVector(eigVect));
-                return L;
+                double eigValue = orTool.Min(eigValues);
+                eigVect = orTool.EigenVector(sumMx, eigValue);
+                return orTool.EulerAngles6(orTool.UnitVector(eigVect));
             }
             else { return null; }
         }//FoldAxis()
@@ -1195,18 +1164,15 @@ namespace MelsaTor
         public LineStr FoldAxis(List<double[]> List)
         {
             OAFunctions orTool = new OAFunctions();
-            Matrix mx = new Matrix();
-            mx = orTool.Matrix2(List);
+            Matrix mx = orTool.Matrix2(List);
 
             LineStr L = new LineStr();
             if (mx.m11 + mx.m22 + mx.m33 != 0)
             {
-                VectorComponents eigValues = new VectorComponents();
-                eigValues = orTool.EigenValues(mx);
+                VectorComponents eigValues = orTool.EigenValues(mx);
 
-                double LF2 = orTool.Min(eigValues);
-                VectorComponents eigVect = new VectorComponents();
-                eigVect = orTool.EigenVector(mx, LF2);
+                double eigValue = orTool.Min(eigValues);
+                VectorComponents eigVect = orTool.EigenVector(mx, eigValue);
                 L = orTool.EulerAngles6(UnitVector(eigVect));
             }
             return L;
@@ -1218,12 +1184,12 @@ namespace MelsaTor
         public VectorComponents UnitVector(VectorComponents vc)
         {
             VectorComponents uVect = new VectorComponents();
-            double hodnota = Math.Sqrt(vc.n * vc.n + vc.e * vc.e + vc.d * vc.d);
-            if (hodnota != 0)
+            double length = Math.Sqrt(vc.n * vc.n + vc.e * vc.e + vc.d * vc.d);
+            if (length != 0)
             {
-                uVect.n = vc.n / hodnota;
-                uVect.e = vc.e / hodnota;
-                uVect.d = vc.d / hodnota;
+                uVect.n = vc.n / length;
+                uVect.e = vc.e / length;
+                uVect.d = vc.d / length;
             }
             else
             {

@@ -8,7 +8,7 @@ namespace MelsaTor
     /// </summary>
     public class PlaneStr
     {
-        #region Campos internos
+        #region Internal fields
 
         private double fDipDirection;
         private double fDip;
@@ -18,7 +18,7 @@ namespace MelsaTor
 
         #endregion
 
-        #region Propriedades
+        #region Properties
 
         public double dipdir
         {

@@ -8,7 +8,7 @@ namespace MelsaTor
     /// </summary>
     public class VectorComponents
     {
-        #region Campos internos
+        #region Internal fields
 
         private double fN;
         private double fE;
@@ -16,7 +16,7 @@ namespace MelsaTor
 
         #endregion
 
-        #region Propriedades
+        #region Properties
 
         public double n
         {
