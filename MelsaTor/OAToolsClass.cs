@@ -1215,8 +1215,7 @@ namespace MelsaTor
                     vect_2 = oaF.Vector(DD + 90, 0); //90 degrees horisontal
                     oaF.AngleToXYinProj(vect_2, out endX, out endY);
 
-                    // Centre of the arc in projection space, using the same radius and centre
-                    // (200, 200, 200) as the constants r, xo and yo.
+                    // Centre of the arc in projection space, with the diagram's centre and radius.
                     oaF.GreatCircleCenterPoint(DD, D, out centreX, out centreY, xo, yo, r);
 
 
