@@ -233,8 +233,8 @@ namespace SyteVex
                 }
 
                 // calculate and show number of rows in output shp
-                bool isint = double.TryParse(TextBox3.Text, out n);
-                if (!isint)
+                bool isNum = double.TryParse(TextBox3.Text, out n);
+                if (!isNum)
                 {
                     MessageBox.Show("Interval parameter must be a real number (type double)");
                     return;
