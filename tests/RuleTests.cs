@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The maths and rules the jobs rest on.</summary>
+    /// <summary>The maths and rules the tools rest on.</summary>
     public class RuleTests
     {
         private readonly OAFunctions oaF = new OAFunctions();

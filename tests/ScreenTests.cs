@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>One test a job, through its screen as the host joins it.</summary>
+    /// <summary>One test a tool, through its screen as the host opens it.</summary>
     public class ScreenTests
     {
         /// <summary>A DEM z = 100 + 0.5 x, the selected line 20,20 - 120,20 - 120,120 and points "faults" with NUM 7 and 9 on it and 5 off it.</summary>

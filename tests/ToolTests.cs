@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs that are public calls of MelsaTor with no button.</summary>
+    /// <summary>Tools that are public calls of MelsaTor with no button.</summary>
     public class ToolTests
     {
         [Fact]
